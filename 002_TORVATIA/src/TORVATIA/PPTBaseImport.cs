@@ -1,0 +1,15 @@
+/*
+ * Gives PowerPoint import parts a shared base exposing an overridable ImageAdded event.
+ */
+namespace TORVATIA {
+    using Microsoft.Office.Interop.PowerPoint;
+    using TORVATIA.Objects;
+    using EldaVia.MediaLibrary;
+    using TORVATIA;
+    
+    public class PPTBaseImport
+        {
+        
+        public virtual event TORVATIA.Objects.ImageAddEventHandler ImageAdded;
+    }
+}
