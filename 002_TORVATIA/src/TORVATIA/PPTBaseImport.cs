@@ -2,7 +2,6 @@
  * Gives PowerPoint import parts a shared base exposing an overridable ImageAdded event.
  */
 namespace TORVATIA {
-    using Microsoft.Office.Interop.PowerPoint;
     using TORVATIA.Objects;
     using EldaVia.MediaLibrary;
     using TORVATIA;

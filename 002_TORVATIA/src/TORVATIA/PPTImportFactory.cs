@@ -3,7 +3,6 @@
  * the type's SlideTypeAttribute gives the importer class to construct. Unknown names throw.
  */
 using System;
-using SlideBase;
 
 namespace TORVATIA
 {

@@ -7,7 +7,6 @@
 using System;
 using System.Xml;
 using System.Security.Cryptography;
-using EldaVia.Audio;
 using EldaVia.MediaLibrary;
 using RCAudioConversion;
 
@@ -30,7 +29,7 @@ namespace TORVATIA.Objects
 			m_AudioType = (Audio.AudioType)Enum.Parse(typeof(Audio.AudioType), node.Attributes.GetNamedItem("type").Value);
 			switch (m_AudioType)
 			{
-				case Audio.AudioType.SND_TTS:
+				case Audio.AudioType.SND_TEXTTOSPEECH:
 					// Speech is kept only when an MP3 or AAC encoder is available; otherwise the
 					// entry becomes silence with Pause "5".
 					if (RCAudioConversion.RCAudioConversion.HasMP3Encoder || RCAudioConversion.RCAudioConversion.HasAACEncoder)
@@ -80,7 +79,7 @@ namespace TORVATIA.Objects
 
 			switch (m_AudioType)
 			{
-				case Audio.AudioType.SND_TTS:
+				case Audio.AudioType.SND_TEXTTOSPEECH:
 					writer.WriteAttributeString("voice", m_sVoice);
 					break;
 				case Audio.AudioType.SND_AUDIOFILE:

@@ -11,7 +11,6 @@ namespace TORVATIA.Objects
 	using System.IO;
 	using TORVATIA;
 	using Aurigma.GraphicsMill;
-	using Aurigma.GraphicsMill.AxControls;
 	using EldaVia.MediaLibrary;
 
 	/// <summary>

@@ -13,12 +13,17 @@ namespace TORVATIA.Objects
 	using System.Drawing;
 
 	[Serializable]
-	public delegate void TemplateNeededEventHandler(object sender, TemplateNeededEventArgs e);
-
-	[Serializable]
 	public abstract partial class RCSlideBase : IDisposable
 	{
 		public virtual event TemplateNeededEventHandler TemplateNeeded;
+
+		public interface Importer
+		{
+		}
+
+		public interface Exporter
+		{
+		}
 
 		public interface ContentImporter
 		{

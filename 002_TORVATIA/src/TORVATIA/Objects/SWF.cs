@@ -10,7 +10,6 @@ namespace TORVATIA.Objects
 	using System;
 	using TORVATIA;
 	using Aurigma.GraphicsMill;
-	using Aurigma.GraphicsMill.AxControls;
 	using EldaVia.MediaLibrary;
 
 	/// <summary>
