@@ -27,7 +27,7 @@ namespace DevComponents.DotNetBar
 	public enum eMenuVisibility { VisibleAlways, VisibleIfRecentlyUsed }
 	public enum eGrabHandleStyle { None, Office2003 }
 	public enum eBarType { Toolbar, StatusBar, Menu, DockWindow }
-	public enum eButtonStyle { Default, ImageAndText, TextOnlyAlways }
+	public enum eButtonStyle { Default, ImageAndText, TextOnlyAlways, ToolbarItem }
 	public enum eImagePosition { Left, Right, Top, Bottom }
 	#endregion
 
@@ -83,6 +83,8 @@ namespace DevComponents.DotNetBar
 		public bool ThemeAware { get; set; }
 		public bool Stretch { get; set; }
 		public bool BeginGroup { get; set; }
+		public bool GlobalItem { get; set; }
+		public bool ShowSubItems { get; set; } = true;
 		public bool CanCustomize { get; set; }
 		public int Width { get; set; }
 		public eDotNetBarStyle Style { get; set; }

@@ -14,7 +14,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using TORVATIA.Objects;
-using TORVATIA.Objects.Audio;
+using static TORVATIA.Objects.Audio;
 using EldaVia.MediaLibrary;
 using RCAudioConversion;
 using AudioSoundRecorder;
@@ -780,10 +780,10 @@ namespace TORVATIA.Controls
             get
             {
                 if (menuItemTTS.Checked)
-                    return TORVATIA.Objects.Audio.AudioType.TTS.ToString();
+                    return TORVATIA.Objects.Audio.AudioType.SND_TEXTTOSPEECH.ToString();
                 else if (menuItemAudioFile.Checked)
-                    return TORVATIA.Objects.Audio.AudioType.File.ToString();
-                return TORVATIA.Objects.Audio.AudioType.Pause.ToString();
+                    return TORVATIA.Objects.Audio.AudioType.SND_AUDIOFILE.ToString();
+                return TORVATIA.Objects.Audio.AudioType.SND_NONE.ToString();
             }
             set
             {
@@ -793,17 +793,17 @@ namespace TORVATIA.Controls
                     System.Enum.Parse(typeof(TORVATIA.Objects.Audio.AudioType), value);
                 switch (type)
                 {
-                    case TORVATIA.Objects.Audio.AudioType.File:
+                    case TORVATIA.Objects.Audio.AudioType.SND_AUDIOFILE:
                         SetOption(menuItemAudioFile, buttonX1.SubItems);
                         if (audioTypeChanged != null)
                             audioTypeChanged(this, new AudioTypeChangedEventArgs(AudioTypeChangedEventArgs.AudioType.File));
                         break;
-                    case TORVATIA.Objects.Audio.AudioType.TTS:
+                    case TORVATIA.Objects.Audio.AudioType.SND_TEXTTOSPEECH:
                         SetOption(menuItemTTS, buttonX1.SubItems);
                         if (audioTypeChanged != null)
                             audioTypeChanged(this, new AudioTypeChangedEventArgs(AudioTypeChangedEventArgs.AudioType.TTS));
                         break;
-                    case TORVATIA.Objects.Audio.AudioType.Pause:
+                    case TORVATIA.Objects.Audio.AudioType.SND_NONE:
                         // Restoring a Pause type selects Pause only when a pause length is already
                         // known, otherwise No Audio. Later setting Pause to a non-empty value
                         // still moves the selection to Pause, so the two properties can be

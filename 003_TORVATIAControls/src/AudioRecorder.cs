@@ -14,14 +14,10 @@ using System.IO;
 using System.ComponentModel;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using WindowsApplication5;
 using AudioSoundRecorder;
 using RCAudioConversion;
 using DevComponents.DotNetBar;
-using RCDataConcretes.DocumentElement;
 using EldaVia.MediaLibrary;
-using RCDataConcretes;
-using EldaVia.RCRecoveryCache;
 
 namespace TORVATIA.Controls {
 	/// <summary>
@@ -340,7 +336,7 @@ namespace TORVATIA.Controls {
 		public string Type
 		{
 			// Always the name of the audio media type.
-			get{return EldaVia.MediaLibrary.MediaItem.MediaType.audio.ToString();}
+			get{return EldaVia.MediaLibrary.MediaItem.MediaType.Audio.ToString();}
 		}
 
 		public string FileExt

@@ -21,8 +21,8 @@ using RCClasses;
 using EldaVia.MediaLibrary;
 using TORVATIA;
 using TORVATIA.Objects;
-using TORVATIA.Objects.Image;
-using TORVATIA.Objects.SWF;
+using static TORVATIA.Objects.Image;
+using static TORVATIA.Objects.SWF;
 
 using Aspose.Flash.Swf;
 using Aspose.Flash.Flv;
@@ -984,7 +984,7 @@ namespace TORVATIA.Controls
 					// Edit and Fading are enabled only for a provided picture that has a library
 					// item behind it. Previous-image pictures sent in by the host get the disabled
 					// image mode.
-					if(ImageType==TORVATIA.Objects.Image.ImgType.PROVIDED.ToString() && m_Item!=null)
+					if(ImageType==TORVATIA.Objects.Image.ImgType.IMG_CHOOSE.ToString() && m_Item!=null)
 					{
 						this.SetImageMode(true);
 					}
@@ -1430,16 +1430,16 @@ namespace TORVATIA.Controls
 		{
 			set
 			{
-				if(value == ImgType.PROVIDED.ToString())
+				if(value == ImgType.IMG_CHOOSE.ToString())
 					rdbChoose.Checked=true;
-				else if(value == ImgType.NOIMAGE.ToString())
+				else if(value == ImgType.IMG_NONE.ToString())
 					rdbNoImg.Checked=true;
-				else if(value == ImgType.PREV.ToString())
+				else if(value == ImgType.IMG_PREV.ToString())
 					rdbPrev.Checked=true;
 
 				// Previous Image cannot be selected while its radio button is disabled, so the
 				// choice falls back to No Image.
-				if(!rdbPrev.Enabled&&value==ImgType.PREV.ToString())
+				if(!rdbPrev.Enabled&&value==ImgType.IMG_PREV.ToString())
 				{
 					rdbNoImg.Checked=true;
 					rdbPrev.Checked=false;
@@ -1448,11 +1448,11 @@ namespace TORVATIA.Controls
 			get
 			{
 				if(rdbNoImg.Checked)
-					return ImgType.NOIMAGE.ToString();
+					return ImgType.IMG_NONE.ToString();
 				else if(rdbPrev.Checked)
-					return ImgType.PREV.ToString();
+					return ImgType.IMG_PREV.ToString();
 				else
-					return ImgType.PROVIDED.ToString();
+					return ImgType.IMG_CHOOSE.ToString();
 			}
 		}
 
@@ -1683,11 +1683,11 @@ namespace TORVATIA.Controls
 			get
 			{
 				if( menuItemNoScaling.Checked )
-					return TORVATIA.Objects.SWF.ScaleMode.NO.ToString();
+					return TORVATIA.Objects.SWF.ScaleMode.NoScale.ToString();
 				else if ( menuItemAutoScaling.Checked )
-					return TORVATIA.Objects.SWF.ScaleMode.AUTO.ToString();
+					return TORVATIA.Objects.SWF.ScaleMode.AutoScale.ToString();
 				else
-					return TORVATIA.Objects.SWF.ScaleMode.CUSTOM.ToString();
+					return TORVATIA.Objects.SWF.ScaleMode.Custom.ToString();
 			}
 			set
 			{
@@ -1696,19 +1696,19 @@ namespace TORVATIA.Controls
 				TORVATIA.Objects.SWF.ScaleMode scaleMode = (TORVATIA.Objects.SWF.ScaleMode) Enum.Parse( typeof(TORVATIA.Objects.SWF.ScaleMode), value);
 				switch(scaleMode)
 				{
-					case TORVATIA.Objects.SWF.ScaleMode.AUTO :
+					case TORVATIA.Objects.SWF.ScaleMode.AutoScale :
 						menuItemAutoScaling.Checked = true;
 						tbtnAutoScale.Checked = true;
 						tbtnNoScale.Checked = tbtnCustomScale.Checked = false;
 						menuItemNoScaling.Checked = menuItemCustomScaling.Checked = false;
 						break;
-					case TORVATIA.Objects.SWF.ScaleMode.NO :
+					case TORVATIA.Objects.SWF.ScaleMode.NoScale :
 						menuItemNoScaling.Checked = true;
 						tbtnNoScale.Checked = true;
 						tbtnCustomScale.Checked = tbtnAutoScale.Checked = false;
 						menuItemCustomScaling.Checked = menuItemAutoScaling.Checked = false;
 						break;
-					case TORVATIA.Objects.SWF.ScaleMode.CUSTOM :
+					case TORVATIA.Objects.SWF.ScaleMode.Custom :
 						menuItemCustomScaling.Checked = true;
 						tbtnCustomScale.Checked = true;
 						tbtnNoScale.Checked = tbtnAutoScale.Checked = false;

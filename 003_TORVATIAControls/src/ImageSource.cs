@@ -11,7 +11,6 @@ using Aurigma.GraphicsMill;
 using Aurigma.GraphicsMill.Transforms;
 using EldaVia.MediaLibrary;
 using System.Drawing.Imaging;
-using Aurigma.GraphicsMill.AdvancedDrawing;
 
 
 namespace TORVATIA.Controls

@@ -602,7 +602,7 @@ namespace TORVATIA.Controls {
 				// Type holds the enum name, so comparing with MediaType.X.ToString() is an exact
 				// string match; for example, an exported "picture" is parsed to Picture and read
 				// back as "Picture".
-				if(getter.Type == MediaItem.MediaType.Picture.ToString()) {
+				if(getter.Type == MediaItem.MediaType.Image.ToString()) {
 					ButtonItem btn = new ButtonItem();
 					// SWF files get the placeholder image. Width and height come from the frame
 					// bounds, each divided by 20; for example, XMin 0 and XMax 8000 give a width
@@ -639,7 +639,7 @@ namespace TORVATIA.Controls {
 						MemoryStream ms = new MemoryStream(getter.FileBytes);
 						Bitmap preview = new Bitmap(ms);
 						try {
-							btn.Image = preview.GetThumbnailImage(128, 128, new Image.GetThumbnailImageAbort(dummyCallback), System.IntPtr.Zero);
+							btn.Image = preview.GetThumbnailImage(128, 128, new System.Drawing.Image.GetThumbnailImageAbort(dummyCallback), System.IntPtr.Zero);
 							btn.Tooltip = "Dimensions: "+preview.Width.ToString()+"x"+preview.Height.ToString()+"\nFile Size: "+getter.FileBytes.Length.ToString("###,###")+" bytes";
 						}
 						finally {
@@ -812,8 +812,8 @@ namespace TORVATIA.Controls {
 						foreach(string file in files2) {
 							ulong duration = 0;
 							MediaItem.MediaType type;
-							if(MediaItem.IsSupportedImage(file, ref imageType)) {
-								type = MediaItem.MediaType.Picture;
+							if(MediaItem.IsSupportedImage(file, out imageType)) {
+								type = MediaItem.MediaType.Image;
 							}
 							else if(MediaItem.IsSupportedAudio(file)) {
 								type = MediaItem.MediaType.Audio;
@@ -833,7 +833,7 @@ namespace TORVATIA.Controls {
 							// Flash items are FLV data. They are unpacked so FlashUtilities can
 							// measure the duration, and the unpacked container stays in swf for
 							// the tooltip below.
-							if(imageType == MediaItem.ImageType.Flash) {
+							if(imageType == MediaItem.ImageType.FLV) {
 								MemoryStream ms = new MemoryStream(filebytes);
 								FLVUnpacker unpacker = new FLVUnpacker (ms);
 								swf = unpacker.Unpack ();
@@ -862,7 +862,7 @@ namespace TORVATIA.Controls {
 								media = new MediaItem(importer);
 							}
 
-							Image.GetThumbnailImageAbort callb = new Image.GetThumbnailImageAbort(dummyCallback);
+							System.Drawing.Image.GetThumbnailImageAbort callb = new System.Drawing.Image.GetThumbnailImageAbort(dummyCallback);
 							m_MediaLibrary.Add(media);
 							ButtonItem btn = new ButtonItem();
 							btn.Text = Path.GetFileName(file);
@@ -874,7 +874,7 @@ namespace TORVATIA.Controls {
 							btn.DoubleClick += new EventHandler(btnOK_Click);
 							// Same tooltip rules as StartRow, except that each button gets a new
 							// bitmap from the resource rather than the shared one.
-							if(type == MediaItem.MediaType.Picture) {
+							if(type == MediaItem.MediaType.Image) {
 								if(imageType == MediaItem.ImageType.SWF) {
 									swf = new FlashContainer(filebytes);
 									btn.Image = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("TORVATIA.Controls.NoPreview.gif"));
@@ -882,7 +882,7 @@ namespace TORVATIA.Controls {
 									btn.Tooltip += "Frames: "+swf.NumberOfFrames.ToString("###,###")+"\nFrame Rate: "+swf.FrameRate+" frames/sec\n";
 									btn.Tooltip += "File Size: "+filebytes.Length.ToString("###,###")+" bytes";
 								}
-								else if(imageType == MediaItem.ImageType.Flash) {
+								else if(imageType == MediaItem.ImageType.FLV) {
 									btn.Image = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("TORVATIA.Controls.NoPreview.gif"));
 									btn.Tooltip = "Dimensions: "+((swf.FrameSize.XMax/20) - (swf.FrameSize.XMin/20))+"x"+((swf.FrameSize.YMax/20) - (swf.FrameSize.YMin/20))+"\n";
 									btn.Tooltip += "Frames: "+swf.NumberOfFrames.ToString("###,###")+"\nFrame Rate: "+swf.FrameRate+" frames/sec\n";
@@ -946,7 +946,7 @@ namespace TORVATIA.Controls {
 						foreach(string file in dlg.FileNames) {
 							nPos = 0;
 							int nCount = 0;
-							if(!MediaItem.IsSupportedImage(file, ref imageType)) {
+							if(!MediaItem.IsSupportedImage(file, out imageType)) {
 								MessageBox.Show(this, Path.GetFileName(file)+" is not a supported image type.", "Invalid Image", MessageBoxButtons.OK, MessageBoxIcon.Error);
 								continue;
 							}
@@ -979,23 +979,23 @@ namespace TORVATIA.Controls {
 							// duplicates are skipped without a message.
 							if(m_MediaLibrary.IndexOf(fileBytes) == -1) {
 								ulong duration = 0;
-								if(imageType == MediaItem.ImageType.Flash) {
+								if(imageType == MediaItem.ImageType.FLV) {
 									MemoryStream ms = new MemoryStream(fileBytes);
 									FLVUnpacker unpacker = new FLVUnpacker (ms);
 									swf = unpacker.Unpack ();
 									RCClasses.FlashUtilities flashUtil = new RCClasses.FlashUtilities(swf);
 									duration = (ulong)flashUtil.Duration;
-									DurationalMediaItemLoad ld = new DurationalMediaItemLoad(MediaItem.MediaType.Picture,
+									DurationalMediaItemLoad ld = new DurationalMediaItemLoad(MediaItem.MediaType.Image,
 										fileBytes, fileExt.ToLower(), Path.GetFileName(file), duration);
 									media = new DurationalMediaItem(ld);
 								}
 								else {
-									importer = new MediaItemLoad(MediaItem.MediaType.Picture, fileBytes, fileExt.ToLower(),
+									importer = new MediaItemLoad(MediaItem.MediaType.Image, fileBytes, fileExt.ToLower(),
 										Path.GetFileName(file));
 									media = new MediaItem(importer);
 								}
 
-								Image.GetThumbnailImageAbort callb = new Image.GetThumbnailImageAbort(dummyCallback);
+								System.Drawing.Image.GetThumbnailImageAbort callb = new System.Drawing.Image.GetThumbnailImageAbort(dummyCallback);
 								m_MediaLibrary.Add(media);
 								
 								ButtonItem btn = new ButtonItem();
@@ -1006,7 +1006,7 @@ namespace TORVATIA.Controls {
 									btn.Tooltip += "Frames: "+swf.NumberOfFrames.ToString("###,###")+"\nFrame Rate: "+swf.FrameRate+" frames/sec\n";
 									btn.Tooltip += "File Size: "+fileBytes.Length.ToString("###,###")+" bytes";
 								}
-								else if(imageType == MediaItem.ImageType.Flash) {
+								else if(imageType == MediaItem.ImageType.FLV) {
 									btn.Image = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("TORVATIA.Controls.NoPreview.gif"));
 									btn.Tooltip = "Dimensions: "+((swf.FrameSize.XMax/20) - (swf.FrameSize.XMin/20))+"x"+((swf.FrameSize.YMax/20) - (swf.FrameSize.YMin/20))+"\n";
 									btn.Tooltip += "Frames: "+swf.NumberOfFrames.ToString("###,###")+"\nFrame Rate: "+swf.FrameRate+" frames/sec\n";

@@ -16,6 +16,7 @@ namespace TORVATIA.Controls {
 	using System.Collections;
 	using System.Resources;
 	using System.Runtime.InteropServices;
+	using DataRepeater;
 	using System.Reflection;
 	using System.IO;
 

@@ -14,7 +14,6 @@ using System.Resources;
 using System.IO;
 
 using EldaVia.MediaLibrary;
-using EldaVia.FileBundle;
 using TORVATIA;
 
 
@@ -314,7 +313,7 @@ namespace TORVATIA.Controls
 
 					// The icon appears only for the Regular image type with an item present; any
 					// other ImageType, or no item, clears the icon and its tooltip.
-					if (this.m_ImageCtrl.ImageType == TORVATIA.Objects.Image.ImgType.Regular.ToString() && this.m_ImageCtrl.Item != null)
+					if (this.m_ImageCtrl.ImageType == TORVATIA.Objects.Image.ImgType.IMG_CHOOSE.ToString() && this.m_ImageCtrl.Item != null)
 					{
 						pictureBox1.Image = m_Image;
 						this.toolTip1.SetToolTip(this.pictureBox1, "This item has an associated image.");

@@ -23,10 +23,10 @@ namespace TORVATIA.Controls
 		public class SlideCollectionTreeNode : System.Windows.Forms.TreeNode, TORVATIA.Objects.RCSlideBase.ExporterName, TORVATIA.Objects.RCSlideBase.ExporterIcon
 		{
 			private bool hasChanged=false;
-			private Image m_Image;
+			private System.Drawing.Image m_Image;
 			public String SlideName{ set{ Text = value; } }
 
-			public Image Icon
+			public System.Drawing.Image Icon
 			{
 				get { return m_Image; }
 				set { m_Image = value; }
@@ -85,7 +85,7 @@ namespace TORVATIA.Controls
 				int cnt = 0;
 				if(ImageList!=null)
 				{
-					foreach(Image image in ImageList.Images)
+					foreach(System.Drawing.Image image in ImageList.Images)
 					{
 						// Images are compared by reference, so an equal but separate image object
 						// is added again.
