@@ -751,16 +751,24 @@ namespace DevComponents.DotNetBar
 			}
 		}
 
+		/// <summary>
+		/// Relays the ItemClick of the bars in a dock site, those there now and those added later.
+		/// </summary>
 		private DockSite Watch(DockSite site)
 		{
 			if (site != null)
-				site.ControlAdded += (s, e) =>
-				{
-					Bar bar = e.Control as Bar;
-					if (bar != null)
-						bar.ItemClick += (sender, args) => { if (ItemClick != null) ItemClick(sender, args); };
-				};
+			{
+				foreach (Control c in site.Controls)
+					Relay(c as Bar);
+				site.ControlAdded += (s, e) => Relay(e.Control as Bar);
+			}
 			return site;
+		}
+
+		private void Relay(Bar bar)
+		{
+			if (bar != null)
+				bar.ItemClick += (sender, args) => { if (ItemClick != null) ItemClick(sender, args); };
 		}
 
 		/// <summary>

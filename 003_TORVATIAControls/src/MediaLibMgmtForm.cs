@@ -1235,6 +1235,17 @@ namespace TORVATIA.Controls {
 		}
 
 		/// <summary>
+		/// The library item of the checked button, or null when nothing is checked; the host reads
+		/// it after the form closes with OK.
+		/// </summary>
+		public MediaItem SelectedItem {
+			get {
+				int pos = m_MediaLibrary.IndexOf(GetSelectedID());
+				return pos == -1 ? null : m_MediaLibrary[pos];
+			}
+		}
+
+		/// <summary>
 		/// Deletes the checked item from both the library and the panel, asking first when the item
 		/// is in use; when IndexOf returns -1, nothing happens.
 		/// </summary>
