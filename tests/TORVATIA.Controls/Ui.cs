@@ -17,15 +17,20 @@ namespace Tests.TORVATIA.Controls
 		/// </summary>
 		public static void Answer(Action<Form, object> act)
 		{
-			Timer timer = new Timer { Interval = 50 };
+			Timer timer = new Timer { Interval = 100 };
+			Form seen = null;
 			timer.Tick += (s, e) =>
 			{
 				Form modal = null;
 				foreach (Form f in Application.OpenForms)
 					if (f.Modal && f.Visible)
 						modal = f;
-				if (modal == null)
+				// acts on the second look, once the form has settled
+				if (modal == null || modal != seen)
+				{
+					seen = modal;
 					return;
+				}
 				timer.Stop();
 				timer.Dispose();
 				FieldInfo owner = modal.GetType().GetField("owner", BindingFlags.NonPublic | BindingFlags.Instance);
