@@ -571,6 +571,8 @@ namespace DevComponents.DotNetBar
 		public override void Refresh()
 		{
 			m_Flow.SuspendLayout();
+			foreach (Control shown in m_Shown.Values)
+				shown.Dispose();
 			m_Flow.Controls.Clear();
 			m_Shown.Clear();
 			Add(Items);

@@ -125,7 +125,7 @@ namespace SpeechLib
 			{
 				string[] fields = lines[i].Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 				if (fields.Length >= 5)
-					tokens.m_List.Add(new SpObjectToken(fields[4], fields[3]));
+					tokens.m_List.Add(new SpObjectToken(fields[4], fields[3].Replace('_', ' ')));
 			}
 			return tokens;
 		}
