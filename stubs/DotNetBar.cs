@@ -357,6 +357,18 @@ namespace DevComponents.DotNetBar
 			}
 			return (ToolStripItem[])built.ToArray(typeof(ToolStripItem));
 		}
+
+		/// <summary>
+		/// Empties a strip, disposing the items it held.
+		/// </summary>
+		public static void Clear(ToolStripItemCollection items)
+		{
+			ToolStripItem[] old = new ToolStripItem[items.Count];
+			items.CopyTo(old, 0);
+			items.Clear();
+			foreach (ToolStripItem item in old)
+				item.Dispose();
+		}
 	}
 
 	public class Bar : Control, ISupportInitialize, IItemHost
@@ -404,7 +416,7 @@ namespace DevComponents.DotNetBar
 
 		public virtual void ItemsChanged()
 		{
-			m_Strip.Items.Clear();
+			Menus.Clear(m_Strip.Items);
 			foreach (BaseItem item in Items)
 			{
 				ToolStripItem shown;
@@ -466,7 +478,7 @@ namespace DevComponents.DotNetBar
 			menu.Items.Add(new ToolStripSeparator());
 			menu.Opening += (s, e) =>
 			{
-				menu.Items.Clear();
+				Menus.Clear(menu.Items);
 				menu.Items.AddRange(Menus.Build(item.SubItems));
 			};
 			control.ContextMenuStrip = menu;
@@ -513,6 +525,8 @@ namespace DevComponents.DotNetBar
 			base.OnClick(e);
 			if (AutoExpandOnClick && SubItems.Count > 0)
 			{
+				if (DropDown != null)
+					DropDown.Dispose();
 				DropDown = new ContextMenuStrip();
 				DropDown.Items.AddRange(Menus.Build(SubItems));
 				DropDown.Show(this, new Point(0, Height));
