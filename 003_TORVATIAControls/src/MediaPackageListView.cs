@@ -129,6 +129,20 @@ namespace TORVATIA.Controls {
 			}
 
 			public ImageCtrl2	ImageControl { get { return m_ImageCtrl; } }
+
+			/// <summary>
+			/// A drag moves a row through a clone, which must be a row of this type holding the same
+			/// controls; the base clone would be a plain ListViewItem.
+			/// </summary>
+			public override object Clone() {
+				MediaPackageListViewItem clone = new MediaPackageListViewItem();
+				clone.Text = Text;
+				clone.SubItems.Add("");
+				clone.SubItems.Add("");
+				clone.m_ImageCtrl = m_ImageCtrl;
+				clone.m_NarrCollCtrl = m_NarrCollCtrl;
+				return clone;
+			}
 			public NarrativeCollectionCtrlInline	NarrativeControl { get { return m_NarrCollCtrl; } }
 
 			/// <summary>

@@ -78,6 +78,11 @@ namespace TORVATIA.Controls
 			this.toolTip1 = new ToolTip();
 			this.toolTip1.SetToolTip(this.pictureBox1, "This item has an associated image.");
 
+			m_ImageCtrl = new ImageCtrl2();
+			m_ImageCtrl.ImageSettingsChanged += new ImageSettingsChangedEventHandler(m_ImageCtrl_ImageSettingsChanged);
+			m_NarrCollCtrl = new NarrativeCollectionCtrlInline();
+			m_NarrCollCtrl.ItemCountChanged += new EventHandler(m_NarrCollCtrl_ItemCountChanged);
+
 		}
 
 		/// <summary>
