@@ -66,6 +66,7 @@ namespace TORVATIA.Controls
 		public void StartList()
 		{
 			this.Items.Clear();
+			m_Coll.Clear();
 		}
 		public TORVATIA.Objects.RCSlideBase StartRow
 		{
