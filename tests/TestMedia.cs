@@ -1,12 +1,14 @@
 /*
  * Builds the small media files the tests need: SWF and FLV movies, WAV sound and, through the
- * machine's ffmpeg, MP3 sound.
+ * machine's ffmpeg, MP3 sound; and reads back what items and images hold.
  */
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using EldaVia.MediaLibrary;
+using TORVATIA.Objects;
 
 namespace Tests
 {
@@ -122,6 +124,38 @@ namespace Tests
 				pcm[2 * i + 1] = (byte)(s >> 8);
 			}
 			return RCAudioConversion.RCAudioConversion.AddWaveHeader(Format(rate, 1), pcm);
+		}
+
+		/// <summary>
+		/// An Image holding the item, as a slide's image does.
+		/// </summary>
+		public static Image Holding(MediaItem item, string type = "IMG_CHOOSE")
+		{
+			return new Image(new ImageSave { Item = item, ImageType = type, FadeEnabled = "True" });
+		}
+
+		/// <summary>
+		/// The fields an item exports.
+		/// </summary>
+		public static DurationalMediaItemSave Fields(MediaItem item)
+		{
+			DurationalMediaItemSave fields = new DurationalMediaItemSave();
+			item.Export(fields);
+			return fields;
+		}
+
+		public static ImageSave Fields(Image image)
+		{
+			ImageSave fields = new ImageSave();
+			image.Export(fields);
+			return fields;
+		}
+
+		public static AudioSave Fields(Audio audio)
+		{
+			AudioSave fields = new AudioSave();
+			audio.Export(fields);
+			return fields;
 		}
 
 		/// <summary>

@@ -17,13 +17,6 @@ namespace Tests.TORVATIA.Controls
 {
 	public class ImageCtrlTests
 	{
-		private class Holder : Image.Importer
-		{
-			public MediaItem Item { get; set; }
-			public string ImageType { get { return "IMG_CHOOSE"; } }
-			public string FadeEnabled { get { return "True"; } }
-		}
-
 		/// <summary>
 		/// Clicks a menu item the way a user does: through the picture's right-click menu.
 		/// </summary>
@@ -53,7 +46,7 @@ namespace Tests.TORVATIA.Controls
 				Func<string, ButtonItem> item = name => Ui.Get<ButtonItem>(ctrl, name);
 
 				// a bitmap, its fading toggled in the menu, saved as BMP
-				new Image(new Holder { Item = png }).Export(ctrl);
+				TestMedia.Holding(png).Export(ctrl);
 				Assert.NotNull(pic.Image);
 				Assert.StartsWith("Name: a.png\nDimensions: 40x30\n", tip.GetToolTip(pic));
 				Assert.True(item("tbtnEditImage").Visible);

@@ -28,13 +28,6 @@ namespace Tests.TORVATIA.Controls
 			return ms.ToArray();
 		}
 
-		private class Holder : Image.Importer
-		{
-			public MediaItem Item { get; set; }
-			public string ImageType { get { return "IMG_CHOOSE"; } }
-			public string FadeEnabled { get { return "True"; } }
-		}
-
 		[Fact]
 		public void ShowsSelectsDeletesAddsAndChoosesItems()
 		{
@@ -45,8 +38,8 @@ namespace Tests.TORVATIA.Controls
 			MediaItem mp3 = new DurationalMediaItem(new DurationalMediaItemLoad(MediaItem.MediaType.Audio, TestMedia.Mp3(TestMedia.Wav(1), "-ac 1"), "mp3", "d.mp3", 1));
 			foreach (MediaItem item in new[] { png, swf, flv, mp3 })
 				lib.Add(item);
-			Image pngHolder = new Image(new Holder { Item = png });
-			new Image(new Holder { Item = flv });
+			Image pngHolder = TestMedia.Holding(png);
+			TestMedia.Holding(flv);
 
 			using (MediaLibMgmtForm form = new MediaLibMgmtForm(lib))
 			{
@@ -83,7 +76,7 @@ namespace Tests.TORVATIA.Controls
 				delete.RaiseClick();
 				Assert.Equal(-1, lib.IndexOf(png));
 				Assert.Equal(2, pictures.SubItems.Count);
-				Assert.Equal("IMG_NONE", ImageType(pngHolder));	// the holder dropped it
+				Assert.Equal("IMG_NONE", TestMedia.Fields(pngHolder).ImageType);	// the holder dropped it
 				Assert.Null(form.SelectedItem);
 
 				// clean up keeps the video in use and drops the rest
@@ -107,8 +100,8 @@ namespace Tests.TORVATIA.Controls
 				Ui.Get<ButtonItem>(form, "AddAudio").RaiseClick();
 				Assert.Equal(3, lib.Count);
 				Assert.Equal("f.wav", sounds.SubItems[0].Text);
-				Assert.Equal("mp3", MediaLibraryTests_Get(lib[2]).FileExt);
-				Assert.Equal(2ul, MediaLibraryTests_Get(lib[2]).Duration);
+				Assert.Equal("mp3", TestMedia.Fields(lib[2]).FileExt);
+				Assert.Equal(2ul, TestMedia.Fields(lib[2]).Duration);
 				string folder = Path.Combine(dir, "folder");
 				Directory.CreateDirectory(folder);
 				File.WriteAllBytes(Path.Combine(folder, "h.png"), Png(21, 11));
@@ -128,23 +121,5 @@ namespace Tests.TORVATIA.Controls
 			}
 		}
 
-		private class ImageGetter : Image.Exporter
-		{
-			public string ImageType { get; set; }
-			public MediaItem Item { get; set; }
-			public string FadeEnabled { get; set; }
-		}
-
-		private static string ImageType(Image image)
-		{
-			ImageGetter g = new ImageGetter();
-			image.Export(g);
-			return g.Item == null ? g.ImageType : "has item";
-		}
-
-		private static Tests.TORVATIA.MediaLibraryTests.Getter MediaLibraryTests_Get(MediaItem item)
-		{
-			return Tests.TORVATIA.MediaLibraryTests.Get(item);
-		}
 	}
 }

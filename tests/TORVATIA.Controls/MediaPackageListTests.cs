@@ -17,19 +17,12 @@ namespace Tests.TORVATIA.Controls
 {
 	public class MediaPackageListTests
 	{
-		private class Holder : Image.Importer
-		{
-			public MediaItem Item { get; set; }
-			public string ImageType { get; set; }
-			public string FadeEnabled { get { return "True"; } }
-		}
-
 		private static MediaPackage Package(string text, MediaItem image, params string[] narratives)
 		{
 			NarrativeCollection coll = new NarrativeCollection();
 			foreach (string n in narratives)
 				coll.Add(NarrativeListTests.Narrative(n, new AudioSave { AudioType = "SND_NONE", Pause = "2" }));
-			return new MediaPackage(new MediaPackageSave { ShortText = text, Image = new Image(new Holder { Item = image, ImageType = image == null ? "IMG_NONE" : "IMG_CHOOSE" }), NarrativeCollection = coll });
+			return new MediaPackage(new MediaPackageSave { ShortText = text, Image = TestMedia.Holding(image, image == null ? "IMG_NONE" : "IMG_CHOOSE"), NarrativeCollection = coll });
 		}
 
 		[Fact]
@@ -117,7 +110,7 @@ namespace Tests.TORVATIA.Controls
 				Assert.NotNull(narrativeIcon.Image);
 				Assert.Equal("This item has 2 associated narratives.", tip.GetToolTip(narrativeIcon));
 
-				text.Image = new Image(new Holder { Item = swf, ImageType = "IMG_CHOOSE" });
+				text.Image = TestMedia.Holding(swf);
 				Assert.NotNull(imageIcon.Image);
 				Assert.Equal("This item has an associated image.", tip.GetToolTip(imageIcon));
 				MediaPackage back = new MediaPackage(text);

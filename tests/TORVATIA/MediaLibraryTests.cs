@@ -13,26 +13,6 @@ namespace Tests.TORVATIA
 {
 	public class MediaLibraryTests
 	{
-		/// <summary>
-		/// Reads back the fields of an item.
-		/// </summary>
-		public class Getter : DurationalMediaItem.Exporter
-		{
-			public string Type { get; set; }
-			public byte[] FileBytes { get; set; }
-			public string FileExt { get; set; }
-			public string ID { get; set; }
-			public string FileName { get; set; }
-			public ulong Duration { get; set; }
-		}
-
-		public static Getter Get(MediaItem item)
-		{
-			Getter g = new Getter();
-			item.Export(g);
-			return g;
-		}
-
 		public static string Render(MediaLibrary lib)
 		{
 			MediaLibrarySave save = new MediaLibrarySave();
@@ -74,7 +54,7 @@ namespace Tests.TORVATIA
 			Assert.IsType<DurationalMediaItem>(back[1]);
 			for (int i = 0; i < 2; i++)
 			{
-				Getter a = Get(lib[i]), b = Get(back[i]);
+				DurationalMediaItemSave a = TestMedia.Fields(lib[i]), b = TestMedia.Fields(back[i]);
 				Assert.Equal(a.ID, b.ID);
 				Assert.Equal(a.Type, b.Type);
 				Assert.Equal(a.FileExt, b.FileExt);
@@ -82,7 +62,7 @@ namespace Tests.TORVATIA
 				Assert.Equal(a.FileBytes, b.FileBytes);
 				Assert.Equal(a.Duration, b.Duration);
 			}
-			Assert.Equal(".png", Get(back[0]).FileExt);
+			Assert.Equal(".png", TestMedia.Fields(back[0]).FileExt);
 			// an imported numeric ID moves the counter past it
 			Assert.True(int.Parse(new MediaItem().ID) > int.Parse(sound.ID));
 		}
@@ -95,35 +75,15 @@ namespace Tests.TORVATIA
 			byte[] flv = TestMedia.Flv(320, 240, 25, 310);
 			string xml = "<RC><MEDIALIBRARY>" + Element("mp3", mp3) + Element("wav", wav) + Element("flv", flv) + Element("png", new byte[] { 1 }) + "</MEDIALIBRARY></RC>";
 			MediaLibrary lib = Read(xml);
-			Assert.Equal(4ul, Get(lib[0]).Duration);
-			Assert.Equal(3ul, Get(lib[1]).Duration);
-			Assert.Equal(12ul, Get(lib[2]).Duration);	// 310 frames at 25 fps
+			Assert.Equal(4ul, TestMedia.Fields(lib[0]).Duration);
+			Assert.Equal(3ul, TestMedia.Fields(lib[1]).Duration);
+			Assert.Equal(12ul, TestMedia.Fields(lib[2]).Duration);	// 310 frames at 25 fps
 			Assert.IsNotType<DurationalMediaItem>(lib[3]);
 		}
 
 		private static string Element(string ext, byte[] data)
 		{
 			return "<MediaItem type=\"Audio\" extension=\"" + ext + "\" name=\"n." + ext + "\" id=\"\">" + System.Convert.ToBase64String(data) + "</MediaItem>";
-		}
-
-		/// <summary>
-		/// An Image and Audio importer over an item.
-		/// </summary>
-		private class Holder : Image.Importer, Audio.Importer
-		{
-			public MediaItem Item { get; set; }
-			public string ImageType { get { return "IMG_CHOOSE"; } }
-			public string FadeEnabled { get { return "True"; } }
-			public string AudioType { get { return "SND_AUDIOFILE"; } }
-			public string Voice { get { return null; } }
-			public string Pause { get { return null; } }
-		}
-
-		private class ImageGetter : Image.Exporter
-		{
-			public string ImageType { get; set; }
-			public MediaItem Item { get; set; }
-			public string FadeEnabled { get; set; }
 		}
 
 		[Fact]
@@ -134,8 +94,8 @@ namespace Tests.TORVATIA
 			Assert.Equal(0, item.ReferenceCount);
 			Assert.Null(item.Sizes);
 
-			Holder holder = new Holder { Item = item };
-			Image image = new Image(holder);
+			AudioSave holder = new AudioSave { Item = item, AudioType = "SND_AUDIOFILE" };
+			Image image = TestMedia.Holding(item);
 			Audio audio = new Audio(holder);
 			Audio again = new Audio(holder);
 			again.Import(holder);	// the same holder imported twice counts once
@@ -152,19 +112,10 @@ namespace Tests.TORVATIA
 			again.Dispose();
 			Assert.Equal(2, item.ReferenceCount);
 			item.Delete();
-			ImageGetter g = new ImageGetter();
-			image.Export(g);
-			Assert.Null(g.Item);
-			Assert.Equal("IMG_NONE", g.ImageType);
-			Assert.Equal("SND_TEXTTOSPEECH", Export(audio).AudioType);
-			Assert.Null(Export(audio).Item);
-		}
-
-		private static global::Tests.TORVATIA.MediaPackageTests.AudioGetter Export(Audio audio)
-		{
-			var g = new global::Tests.TORVATIA.MediaPackageTests.AudioGetter();
-			audio.Export(g);
-			return g;
+			Assert.Null(TestMedia.Fields(image).Item);
+			Assert.Equal("IMG_NONE", TestMedia.Fields(image).ImageType);
+			Assert.Equal("SND_TEXTTOSPEECH", TestMedia.Fields(audio).AudioType);
+			Assert.Null(TestMedia.Fields(audio).Item);
 		}
 
 		private class MediaPackageCollectionSink : MediaPackageCollection.Exporter

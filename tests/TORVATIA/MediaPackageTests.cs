@@ -13,27 +13,6 @@ namespace Tests.TORVATIA
 {
 	public class MediaPackageTests
 	{
-		public class AudioGetter : Audio.Exporter
-		{
-			public MediaItem Item { get; set; }
-			public string AudioType { get; set; }
-			public string Voice { get; set; }
-			public string Pause { get; set; }
-		}
-
-		private class PackageGetter : MediaPackage.Exporter
-		{
-			public string ShortText { get; set; }
-			public Image Image { get; set; }
-			public NarrativeCollection NarrativeCollection { get; set; }
-		}
-
-		private class NarrativeGetter : Narrative.ExporterAll
-		{
-			public string NarrativeText { get; set; }
-			public Audio Audio { get; set; }
-		}
-
 		/// <summary>
 		/// The host's part: media added by content or found by ID in the library.
 		/// </summary>
@@ -100,16 +79,14 @@ namespace Tests.TORVATIA
 			MediaPackage back = Import(rendered);
 			Assert.Equal(2, m_Library.Count);
 			Assert.Equal(rendered, Render(back));
-			PackageGetter g = new PackageGetter();
+			MediaPackageSave g = new MediaPackageSave();
 			back.Export(g);
 			Assert.Equal("Hello", g.ShortText);
 			Assert.Equal(3, g.NarrativeCollection.Count);
-			NarrativeGetter n = new NarrativeGetter();
-			g.NarrativeCollection[1].Export(n);
+			NarrativeSave n = new NarrativeSave();
+			g.NarrativeCollection[1].Export((Narrative.ExporterAll)n);
 			Assert.Equal("recorded", n.NarrativeText);
-			AudioGetter a = new AudioGetter();
-			n.Audio.Export(a);
-			Assert.Same(m_Library[1], a.Item);
+			Assert.Same(m_Library[1], TestMedia.Fields(n.Audio).Item);
 		}
 
 		[Fact]
