@@ -399,14 +399,6 @@ namespace DevComponents.DotNetBar
 		public eGrabHandleStyle GrabHandleStyle { get; set; }
 		public bool CanCustomize { get; set; }
 
-		/// <summary>
-		/// The ToolStrip the items are drawn in.
-		/// </summary>
-		public ToolStrip Strip
-		{
-			get { return m_Strip; }
-		}
-
 		public void BeginInit() { }
 
 		public void EndInit()
@@ -704,11 +696,6 @@ namespace DevComponents.DotNetBar
 					m_iExpandedHeight = Height;
 				Height = value ? m_iExpandedHeight : m_Title.Height;
 			}
-		}
-
-		public void ToggleTitle()
-		{
-			Expanded = !Expanded;
 		}
 	}
 
