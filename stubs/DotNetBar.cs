@@ -82,7 +82,6 @@ namespace DevComponents.DotNetBar
 		public string Tooltip { get; set; }
 		public bool ThemeAware { get; set; }
 		public bool Stretch { get; set; }
-		public bool BeginGroup { get; set; }
 		public bool GlobalItem { get; set; }
 		public bool ShowSubItems { get; set; } = true;
 		public bool CanCustomize { get; set; }
@@ -180,7 +179,6 @@ namespace DevComponents.DotNetBar
 		public string OptionGroup { get; set; }
 		public bool AutoExpandOnClick { get; set; }
 		public int ImagePaddingHorizontal { get; set; }
-		public int ImagePaddingVertical { get; set; }
 		public eButtonStyle ButtonStyle { get; set; }
 		public eImagePosition ImagePosition { get; set; }
 
