@@ -104,16 +104,14 @@ namespace PreviewerLibrary
 			String cmdName = cmdAtt.Value;
 			ArrayList arrList = new ArrayList();
 
-			// Reads the first child of the first arguments element, so the request must carry at
-			// least one argument; if arguments is empty, node is null and the next line throws.
-			XmlNode node = nodeList[0].FirstChild;
-			String nodeText = node.InnerText;
-			arrList.Add(nodeText);
+			// Starts at the first child of the first arguments element; an empty or missing
+			// arguments element gives an empty list.
+			XmlNode node = nodeList.Count > 0 ? nodeList[0].FirstChild : null;
 			// Walks every following sibling in document order, so ParamList keeps the argument
 			// order of the call.
-			while(node.NextSibling != null) {
-				node = node.NextSibling;
+			while(node != null) {
 				arrList.Add(node.InnerText);
+				node = node.NextSibling;
 			}
 			FlashEventArgs uce = new FlashEventArgs(cmdName, arrList);
 			OnFlashEvent(uce);

@@ -100,8 +100,8 @@ namespace PreviewerLibrary
 			// int.Parse throws on non-numeric input.
 			currentVisualSlideNumber = int.Parse(slideNum);
 
-			// For numbers above 1 this also sets currentSlideNumber to the matching flat number,
-			// so Next and Prev continue from this point.
+			// This also sets currentSlideNumber to the matching flat number, so Next and Prev
+			// continue from this point.
 			xmlCurrentNode = GetSlideNodeBySlideNumber(currentVisualSlideNumber);
 
 			xmlNextNode = xmlCurrentNode.NextSibling;
@@ -119,7 +119,7 @@ namespace PreviewerLibrary
 			currentVisualSlideNumber++;
 
 			
-			// Past the end, GetSlideNodeByNumber returns the last top-level node.
+			// Past the end, GetSlideNodeByNumber returns null.
 			XmlNode reqNode = GetSlideNodeByNumber(currentSlideNumber);
 			if (reqNode != null)
 			{
@@ -127,8 +127,10 @@ namespace PreviewerLibrary
 			}
 			else
 			{
-				//Make SlideNumber = Last Slide
-				reqNode = GetSlideNodeBySlideNumber(xmlManifestDoc.FirstChild.ChildNodes.Count);
+				//Stay on the last item and leave both counters as they were
+				currentSlideNumber --;
+				currentVisualSlideNumber --;
+				reqNode = GetSlideNodeByNumber(currentSlideNumber);
 				return getNodeData(reqNode);
 			}
 		}
@@ -140,7 +142,7 @@ namespace PreviewerLibrary
 			currentSlideNumber --;
 			currentVisualSlideNumber --;
 
-			// Numbers at or below 1 map to the first node.
+			// Numbers below 1 give null: the first item is shown again.
 			XmlNode reqNode = GetSlideNodeByNumber(currentSlideNumber);
 			if (reqNode != null)
 			{
@@ -148,6 +150,8 @@ namespace PreviewerLibrary
 			}
 			else
 			{
+				currentSlideNumber ++;
+				currentVisualSlideNumber ++;
 				return getNodeData(xmlFirstNode);
 			}
 
@@ -211,6 +215,7 @@ namespace PreviewerLibrary
 		private XmlNode GetSlideNodeBySlideNumber(int slideNumber)
 		{
 
+			currentSlideNumber = 1;
 			if (slideNumber ==1)
 				return xmlFirstNode;
 			XmlNode cNode = xmlFirstNode.NextSibling;
@@ -218,36 +223,23 @@ namespace PreviewerLibrary
 			int slides_counter = 2;
 			
 			//Determine first slide number of Question Group if slideNumber is between first and last
-			while (slides_counter < slideNumber)
+			// Each node passed over adds its size: a Slide one, a QuestionGroup all of its questions.
+			// The walk stops at the last node, so a number past the end gives the last node.
+			while (slides_counter < slideNumber && cNode.NextSibling != null)
 			{
-				cNode = cNode.NextSibling;			
-				slides_counter++;		
-				// Running off the end stops the walk; GetSlideNodeByNumber then resolves the
-				// overshoot to the last node.
-				if (cNode == null) {
-					break;
-				}
-
 				if (cNode.Name == "Slide" ) 
 				{
 					cNumber ++;
 				}
 				else if (cNode.Name=="QuestionGroup") 
 				{
-					// A group that is the target adds only its first question, while a group that
-					// is passed over adds all of its questions.
-					if (slides_counter == slideNumber)  
+					for (XmlNode node = cNode.FirstChild; node != null; node = node.NextSibling)  
 					{
 						cNumber ++;
 					}
-					else
-					{
-						for (XmlNode node = cNode.FirstChild; node != null; node = node.NextSibling)  
-						{
-							cNumber ++;
-						}
-					}
 				}
+				cNode = cNode.NextSibling;			
+				slides_counter++;		
 			}
 			
 			currentSlideNumber = cNumber;
@@ -260,8 +252,10 @@ namespace PreviewerLibrary
 			XmlNode bNode;
 			int cNumber;
 			
-			// The first top-level node is always flat number 1, whatever its type.
-			if (slideNumber <= 1)
+			// The first top-level node is always flat number 1, whatever its type; below 1 is null.
+			if (slideNumber < 1)
+				return null;
+			if (slideNumber == 1)
 			{
 				return xmlFirstNode;
 			}
@@ -277,9 +271,9 @@ namespace PreviewerLibrary
 				cNode = bNode;
 				bNode = bNode.NextSibling;
 
-				// Past the end, the last top-level node is returned, never null.
+				// Past the end, null is returned.
 				if (bNode == null)
-					return cNode;
+					return null;
 				if (bNode.Name == "Slide") 
 				{
 					if (cNumber == slideNumber)

@@ -876,8 +876,10 @@ namespace TORVATIA.Controls
 
         private void menuItemNoAudio_Click(object sender, EventArgs e)
         {
-            // Only the menu state changes; the stored item, bytes and pause length are kept.
+            // The stored item and bytes are kept; the pause length is cleared, so the choice reads
+            // back as No Audio, not Pause.
             btnxPreview.Enabled = false;
+            m_sPause = "";
 
             SetOption(menuItemNoAudio, buttonX1.SubItems);
             if (changed != null)

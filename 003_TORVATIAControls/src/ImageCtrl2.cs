@@ -995,17 +995,19 @@ namespace TORVATIA.Controls
 					try
 					{
 						Bitmap img = new Bitmap(ms);
-						// The 136 pixel bound goes on the longer side, and only the other side is
-						// recomputed. For example, 400 by 300 gives a height of 136 × 0.75 = 102,
-						// and 300 by 400 gives a width of 102.
+						// The longer side is 136 pixels, and the other side is scaled to match. For
+						// example, 400 by 300 gives 136 by 136 × 0.75 = 102, and 300 by 400 gives
+						// 102 by 136.
 						if(img.Width>img.Height)
 						{
 							double _dRatio = (double)img.Height/(double)img.Width;
+							pictureBox1.Width = 136;
 							pictureBox1.Height = Convert.ToInt32(136 * _dRatio);
 						}
 						else
 						{
 							double _dRatio = (double)img.Width/(double)img.Height;
+							pictureBox1.Height = 136;
 							pictureBox1.Width = Convert.ToInt32(136 * _dRatio);
 						}
 						

@@ -1,8 +1,8 @@
 /*
  * Shows a media library as clickable buttons in two groups, pictures and audio, and edits that
  * library in place. The form fills itself by acting as the library's exporter. StartList clears
- * the picture buttons and suspends layout. Each StartRow assignment exports one item into a
- * private getter and turns it into a button whose Tag is the item's ID, and EndList resumes
+ * the picture and audio buttons and suspends layout. Each StartRow assignment exports one item
+ * into a private getter and turns it into a button whose Tag is the item's ID, and EndList resumes
  * layout. Toolbar clicks route by GlobalName to add, delete and clean-up routines that change the
  * library and the buttons together. An audio selection can be previewed by writing its bytes to
  * temp files and playing them through the recorder control.
@@ -566,12 +566,13 @@ namespace TORVATIA.Controls {
 		#endregion
 
 		/// <summary>
-		/// Begins an export pass: clears the existing picture buttons and suspends layout until
-		/// EndList, so many additions cause a single relayout.
+		/// Begins an export pass: clears the existing picture and audio buttons and suspends
+		/// layout until EndList, so many additions cause a single relayout.
 		/// </summary>
 		public void StartList()
 		{
 			itemContainer1.SubItems.Clear();
+			itemContainer2.SubItems.Clear();
 			this.SuspendLayout();
 		}
 

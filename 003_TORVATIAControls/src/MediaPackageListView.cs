@@ -5,8 +5,8 @@
  * EndList, which also keep a parallel list of the source packages by position. Each row owns an
  * image control and a narrative control whose events are relayed through this list. A template
  * change is stored and reaches every row's image control through one multicast callback. Dragging
- * a row clones it at the target position, removes the original, marks the list changed and raises
- * DragComplete.
+ * a row clones it at the target position, removes the original, moves its package with it, marks
+ * the list changed and raises DragComplete.
  */
 namespace TORVATIA.Controls {
 	using System;
@@ -363,6 +363,10 @@ namespace TORVATIA.Controls {
 					}
 
 					_draggedItm.Remove();
+					// The package moves with its row, so m_MediaPkgs stays aligned with Items.
+					object _pkg = m_MediaPkgs[dragIndex];
+					m_MediaPkgs.RemoveAt(dragIndex);
+					m_MediaPkgs.Insert(_tmpItm.Index, _pkg);
 					// The clone is selected so that DropIndex can be read from the selection
 					// below.
 					Items[_tmpItm.Index].Selected = true;

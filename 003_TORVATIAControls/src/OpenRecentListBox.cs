@@ -1,8 +1,9 @@
 /*
  * Shows the recently opened files from HKCU\Software\<company>\<product>\OpenRecent as list box
- * entries with shortened paths. The constructor reads every value of that key and skips paths that
- * no longer exist on disk. It keeps the full paths in m_Files in the same order as the displayed
- * items.
+ * entries with shortened paths. The constructor reads the values "1", "2", ... of that key and
+ * skips paths that no longer exist on disk. It keeps the full paths in m_Files in the same order as
+ * the displayed items. A click on an entry moves its file to the front, rewrites the registry and
+ * the entries, and raises FileOpened with the full path.
  */
 using System;
 using System.Collections;
@@ -35,10 +36,11 @@ namespace TORVATIA.Controls
 			int i=1;
 			if(key!=null)
 			{
+				// The values are read by their numbered names, 1 first, so the order is kept.
 				String[] names = key.GetValueNames();
-				foreach(String name in names)
+				for(int n=1; n<=names.Length; n++)
 				{
-					String value = key.GetValue(name).ToString();
+					String value = Convert.ToString(key.GetValue(n.ToString()));
 					if(System.IO.File.Exists(value))
 					{
 						Items.Add(AddItem(i, value));
@@ -47,6 +49,7 @@ namespace TORVATIA.Controls
 					}
 				}
 			}
+			this.Click += new EventHandler(item_Click);
 		}
 
 		private void UpdateList()
@@ -82,6 +85,16 @@ namespace TORVATIA.Controls
 		}
 		private void item_Click(object sender, System.EventArgs e)
 		{
+			OpenRecentListBoxItem item = this.SelectedItem as OpenRecentListBoxItem;
+			if(item==null)
+				return;
+			String file = item.Value;
+
+			m_Files.Remove(file);
+			m_Files.Insert(0, file);
+			UpdateList();
+			if(FileOpened!=null)
+				FileOpened(this, new FileOpenEventArgs(file));
 		}
 	}
 }

@@ -39,10 +39,11 @@ namespace TORVATIA.Controls
 			int i=1;
 			if(key!=null)
 			{
+				// The values are read by their numbered names, 1 first, so the order is kept.
 				String[] names = key.GetValueNames();
-				foreach(String name in names)
+				for(int n=1; n<=names.Length; n++)
 				{
-					String value = key.GetValue(name).ToString();
+					String value = Convert.ToString(key.GetValue(n.ToString()));
 					if(System.IO.File.Exists(value))
 					{
 						SubItems.Add(AddItem(i, value));

@@ -36,6 +36,9 @@ namespace Tests.PreviewerLibrary
 				Player(control).DeliverFlashCall("<invoke name=\"cmd\" returntype=\"xml\"><arguments><string>a</string><number>2</number></arguments></invoke>");
 				Assert.Equal("cmd", name);
 				Assert.Equal(new object[] { "a", "2" }, args.ToArray());
+				Player(control).DeliverFlashCall("<invoke name=\"next\" returntype=\"xml\"><arguments></arguments></invoke>");
+				Assert.Equal("next", name);
+				Assert.Empty(args);
 			}
 		}
 	}

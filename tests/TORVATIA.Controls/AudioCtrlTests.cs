@@ -82,6 +82,7 @@ namespace Tests.TORVATIA.Controls
 				Assert.Equal("Pause", types.Last());
 				Ui.Get<ButtonItem>(ctrl, "menuItemNoAudio").RaiseClick();
 				Assert.Equal("None", types.Last());
+				Assert.Equal("", Export(ctrl).Pause);
 				Assert.False(ctrl.FileSelected);
 
 				// an Audio's type and voice shown, and read back

@@ -66,7 +66,7 @@ namespace Tests.TORVATIA.Controls
 				SwfSave swfIn = new SwfSave { Item = swf, ImageType = "IMG_CHOOSE", FadeEnabled = "True", ScaleMode = "AutoScale", SwfHeight = "", SwfWidth = "", WaitForComplete = "False" };
 				new SWF((SWF.Importer)swfIn).Export(ctrl);
 				Assert.True(ctrl.IsFlash);
-				Assert.Contains("\nDimensions: 200x100\nFrames: 24\nFrame Rate: 12 frames/sec\n", tip.GetToolTip(pic));
+				Assert.StartsWith("Name: b.swf\nDimensions: 200x100\nFrames: 24\nFrame Rate: 12 frames/sec\n", tip.GetToolTip(pic));
 				Assert.True(item("tbtnWait").Visible);
 				Assert.False(item("tbtnFastForward").Visible);
 				Assert.False(item("tbtnEditImage").Visible);
@@ -128,6 +128,7 @@ namespace Tests.TORVATIA.Controls
 				Ui.Call(ctrl, "OnDragDrop", new DragEventArgs(drop, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
 				Assert.Equal(new[] { "e.png.png", "f.png.png" }, added);
 				Assert.Contains("\nDimensions: 30x60\n", tip.GetToolTip(pic));
+				Assert.Equal(new System.Drawing.Size(68, 136), pic.Size);	// the longer side is 136
 				Assert.Equal(1, ctrl.Item.ReferenceCount);
 				Assert.True(ctrl.HasChanged);
 			}

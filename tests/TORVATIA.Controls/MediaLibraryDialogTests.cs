@@ -54,6 +54,8 @@ namespace Tests.TORVATIA.Controls
 				Assert.Contains("Dimensions: 320x240\nFrames: 10\nFrame Rate: 25 frames/sec\nDuration: 00:00:05\n", pictures.SubItems[2].Tooltip);
 				Assert.Contains("Duration: 00:00:01", sounds.SubItems[0].Tooltip);
 				Assert.NotNull(((ButtonItem)pictures.SubItems[0]).Image);
+				lib.Export(form);	// a second export shows each item once
+				Assert.Single(sounds.SubItems);
 
 				// selecting a picture enables Delete, a sound Preview as well
 				((ButtonItem)pictures.SubItems[0]).Checked = true;

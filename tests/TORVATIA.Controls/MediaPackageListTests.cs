@@ -81,6 +81,7 @@ namespace Tests.TORVATIA.Controls
 				Assert.Equal(0, done.DragIndex);
 				Assert.Equal(2, done.DropIndex);
 				Assert.Same(a, done.SourceItem);
+				Assert.Same(packages[0], list.SelectedMediaPackage);	// the package moved with its row
 
 				// the Delete key
 				int deletes = 0;

@@ -54,15 +54,19 @@ namespace Tests.TORVATIA.Controls
 				Assert.Equal(files[4], values.GetValue("1"));
 			}
 
-			// a new menu and the list box read the registry (Mono's registry lists its values in no
-			// set order); the list box skips missing files
-			object[] reread = Tags(new OpenRecentMenuItem());
-			System.Array.Sort(reread);
-			Assert.Equal(new object[] { files[1], files[2], files[3], files[4], files[5] }, reread);
+			// a new menu and the list box read the registry in its order; the list box skips missing
+			// files, and a click on an entry reopens it
+			Assert.Equal(new object[] { files[4], files[3], files[5], files[2], files[1] }, Tags(new OpenRecentMenuItem()));
 			File.Delete(files[5]);
 			using (OpenRecentListBox list = new OpenRecentListBox())
 			{
 				Assert.Equal(4, list.Items.Count);
+				list.FileOpened += (s, e) => opened = e.FileName;
+				list.SelectedIndex = 2;
+				Ui.Call(list, "OnClick", System.EventArgs.Empty);
+				Assert.Equal(files[2], opened);
+				Assert.Equal(new object[] { files[2], files[4], files[3], files[1] }, new object[] { ((OpenRecentListBoxItem)list.Items[0]).Value,
+					((OpenRecentListBoxItem)list.Items[1]).Value, ((OpenRecentListBoxItem)list.Items[2]).Value, ((OpenRecentListBoxItem)list.Items[3]).Value });
 				foreach (OpenRecentListBoxItem item in list.Items)
 				{
 					Assert.NotEqual(files[5], item.Value);

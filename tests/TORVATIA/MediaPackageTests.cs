@@ -87,6 +87,10 @@ namespace Tests.TORVATIA
 			g.NarrativeCollection[1].Export((Narrative.ExporterAll)n);
 			Assert.Equal("recorded", n.NarrativeText);
 			Assert.Same(m_Library[1], TestMedia.Fields(n.Audio).Item);
+
+			// an Image with no library item keeps its choice
+			string none = "<MediaPackage><ShortText>None</ShortText><Image type=\"IMG_NONE\" FadeEnabled=\"False\" /><NarrativeCollection /></MediaPackage>";
+			Assert.Equal(none, Render(Import(none)));
 		}
 
 		[Fact]
@@ -99,6 +103,10 @@ namespace Tests.TORVATIA
 			string id = m_Library[0].ID;
 			Assert.Equal("<MediaPackage><ShortText>Movie</ShortText><Swf type=\"IMG_CHOOSE\" FadeEnabled=\"False\" Id=\"" + id + "\" WaitForComplete=\"True\">" +
 				"<Scale Mode=\"Custom\" Height=\"50\" Width=\"60\" /></Swf><NarrativeCollection /></MediaPackage>", Render(package));
+
+			// an Image whose item is a movie loads as one, scaled automatically
+			xml = "<MediaPackage><ShortText>Old</ShortText><Image type=\"IMG_CHOOSE\" FadeEnabled=\"True\" extension=\"swf\">" + swf + "</Image><NarrativeCollection /></MediaPackage>";
+			Assert.Contains("<Swf type=\"IMG_CHOOSE\" FadeEnabled=\"False\" Id=\"" + id + "\" WaitForComplete=\"True\"><Scale Mode=\"AutoScale\" Height=\"100\" Width=\"100\" /></Swf>", Render(Import(xml)));
 
 			string flv = Convert.ToBase64String(TestMedia.Flv(320, 240, 25, 5));
 			xml = "<MediaPackage><ShortText>Clip</ShortText><Flv type=\"IMG_CHOOSE\" FadeEnabled=\"True\" extension=\"flv\" AllowFastForward=\"True\">" + flv +

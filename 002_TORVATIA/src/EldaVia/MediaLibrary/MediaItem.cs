@@ -339,9 +339,9 @@ namespace EldaVia.MediaLibrary
 				m_sFileExt = m_sFileExt.ToLower();
 			exp.FileExt = m_sFileExt;
 			exp.Type = m_Type.ToString();
+			exp.FileName = m_sFileName;
 			exp.FileBytes = m_FileBytes;
 			exp.ID = m_sID;
-			exp.FileName = m_sFileName;
 		}
 
 		// this is used to lookup by hash effectively

@@ -22,7 +22,7 @@ namespace TORVATIA.Objects {
         #region Private Variables
         private String m_sShortText = "";
         /// <summary>
-        /// Starts as a blank Image, which is what remains when an Image element has no media item.
+        /// Starts as a blank Image until Import or the property sets it.
         /// </summary>
         private Image m_Image = new Image();
         /// <summary>
@@ -63,6 +63,9 @@ namespace TORVATIA.Objects {
                     else {
                         m_Image = new Image(imageSaver);
                     }
+                }
+                else {
+                    m_Image = new Image(imageSaver);
                 }
                 imageSaver.ImageAdded -= new ImageAddEventHandler(this.imageSaver_ImageAdded);
             }

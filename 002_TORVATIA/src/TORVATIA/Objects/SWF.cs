@@ -67,7 +67,7 @@ namespace TORVATIA.Objects
 		protected override void Import(object imp)
 		{
 			Importer importer = imp as Importer;
-			base.Import (importer);
+			base.Import (imp);
 			if (m_Item != null)
 			{
 				m_Item.Export(this);
@@ -75,6 +75,9 @@ namespace TORVATIA.Objects
 				m_iHeight = 100;
 				m_iWidth = 100;
 			}
+			// A plain image importer carries no Flash settings.
+			if (importer == null)
+				return;
 			
 			m_ScaleMode = (ScaleMode) System.Enum.Parse(typeof(ScaleMode), importer.ScaleMode, true);
 			m_WaitForComplete = bool.Parse(importer.WaitForComplete);
