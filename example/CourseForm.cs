@@ -29,10 +29,15 @@ namespace Example
 			m_sFile = file;
 			Text = "Course - " + Path.GetFileName(file);
 			ClientSize = new System.Drawing.Size(900, 500);
-			FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Top, Height = 34 };
-			Button library = new Button { Text = "&Media Library...", AutoSize = true }, save = new Button { Text = "&Save" };
-			library.Click += (s, e) => ChooseFromLibrary();
-			save.Click += (s, e) => SaveCourse();
+			FlowLayoutPanel buttons = new FlowLayoutPanel();
+			buttons.Dock = DockStyle.Top;
+			buttons.Height = 34;
+			Button library = new Button(), save = new Button();
+			library.Text = "&Media Library...";
+			library.AutoSize = true;
+			save.Text = "&Save";
+			library.Click += new EventHandler(library_Click);
+			save.Click += new EventHandler(save_Click);
 			buttons.Controls.Add(library);
 			buttons.Controls.Add(save);
 			m_List.Dock = DockStyle.Left;
@@ -40,8 +45,8 @@ namespace Example
 			m_List.SelectedIndexChanged += List_SelectedIndexChanged;
 			m_List.ImageAdded += Media_ImageAdded;
 			m_List.AudioAdded += Media_AudioAdded;
-			m_List.ShowImageLibrary += (s, e) => e.Item = ChooseFromLibrary();
-			m_List.ShowAudioLibrary += (s, e) => e.Item = ChooseFromLibrary();
+			m_List.ShowImageLibrary += new ShowImageLibraryEventHandler(List_ShowImageLibrary);
+			m_List.ShowAudioLibrary += new ShowAudioLibraryEventHandler(List_ShowAudioLibrary);
 			m_Editor.Dock = DockStyle.Fill;
 			m_Editor.AutoScroll = true;
 			Controls.Add(m_Editor);
@@ -102,6 +107,16 @@ namespace Example
 		#endregion
 
 		#region Host's part
+		private void library_Click(object sender, EventArgs e)
+		{
+			ChooseFromLibrary();
+		}
+
+		private void save_Click(object sender, EventArgs e)
+		{
+			SaveCourse();
+		}
+
 		private void List_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			MediaPackageListView.MediaPackageListViewItem row = m_List.SelectedMediaPackageControl;
@@ -115,28 +130,42 @@ namespace Example
 		}
 
 		/// <summary>
-		/// The library item with this content or ID, or a new one added to the library.
+		/// The library item with this content or ID, or null when new content must be added.
 		/// </summary>
-		private MediaItem Find(byte[] bytes, string id, Func<MediaItem> create)
+		private MediaItem Find(byte[] bytes, string id)
 		{
 			int index = bytes != null && bytes.Length > 0 ? m_Library.IndexOf(bytes) : m_Library.IndexOf(id);
-			if (index >= 0)
-				return m_Library[index];
-			if (bytes == null || bytes.Length == 0)
-				return null;
-			MediaItem item = create();
-			m_Library.Add(item);
-			return item;
+			return index >= 0 ? m_Library[index] : null;
 		}
 
 		private void Media_ImageAdded(object sender, ImageAddEventArgs e)
 		{
-			e.Item = Find(e.FileBytes, e.ID, () => new MediaItem(new MediaItemLoad(MediaItem.MediaType.Image, e.FileBytes, e.FileExt, e.FileName ?? "")));
+			e.Item = Find(e.FileBytes, e.ID);
+			if (e.Item == null && e.FileBytes != null && e.FileBytes.Length > 0)
+			{
+				e.Item = new MediaItem(new MediaItemLoad(MediaItem.MediaType.Image, e.FileBytes, e.FileExt, e.FileName ?? ""));
+				m_Library.Add(e.Item);
+			}
 		}
 
 		private void Media_AudioAdded(object sender, AudioAddEventArgs e)
 		{
-			e.Item = Find(e.FileBytes, e.ID, () => new DurationalMediaItem(new DurationalMediaItemLoad(MediaItem.MediaType.Audio, e.FileBytes, e.FileExt, e.FileName ?? "", e.Duration)));
+			e.Item = Find(e.FileBytes, e.ID);
+			if (e.Item == null && e.FileBytes != null && e.FileBytes.Length > 0)
+			{
+				e.Item = new DurationalMediaItem(new DurationalMediaItemLoad(MediaItem.MediaType.Audio, e.FileBytes, e.FileExt, e.FileName ?? "", e.Duration));
+				m_Library.Add(e.Item);
+			}
+		}
+
+		private void List_ShowImageLibrary(object sender, ShowImageLibraryEventArgs e)
+		{
+			e.Item = ChooseFromLibrary();
+		}
+
+		private void List_ShowAudioLibrary(object sender, ShowAudioLibraryEventArgs e)
+		{
+			e.Item = ChooseFromLibrary();
 		}
 
 		/// <summary>

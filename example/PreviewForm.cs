@@ -19,15 +19,29 @@ namespace Example
 			Text = "Preview";
 			ClientSize = new System.Drawing.Size(600, 440);
 			m_Flash.Dock = DockStyle.Fill;
-			FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 34 };
-			Button previous = new Button { Text = "&Previous" }, next = new Button { Text = "&Next" };
-			previous.Click += (s, e) => Show(m_StateMachine.getPrevSlide("100"));
-			next.Click += (s, e) => Show(m_StateMachine.getNextSlide("100"));
+			FlowLayoutPanel buttons = new FlowLayoutPanel();
+			buttons.Dock = DockStyle.Bottom;
+			buttons.Height = 34;
+			Button previous = new Button(), next = new Button();
+			previous.Text = "&Previous";
+			next.Text = "&Next";
+			previous.Click += new EventHandler(previous_Click);
+			next.Click += new EventHandler(next_Click);
 			buttons.Controls.Add(previous);
 			buttons.Controls.Add(next);
 			Controls.Add(m_Flash);
 			Controls.Add(buttons);
 			Show(m_StateMachine.getSlideData("1", "false", 100));
+		}
+
+		private void previous_Click(object sender, EventArgs e)
+		{
+			Show(m_StateMachine.getPrevSlide("100"));
+		}
+
+		private void next_Click(object sender, EventArgs e)
+		{
+			Show(m_StateMachine.getNextSlide("100"));
 		}
 
 		/// <summary>

@@ -18,14 +18,14 @@ namespace AudioSoundRecorder
 	#region Enums and settings
 	public enum enumErrorCodes { Success = 0, ERR_GENERIC = -1, ERR_INVALID_DEVICE = -2, ERR_SOUND_NOT_AVAILABLE = -3 }
 	public enum enumRecorderStates { SoundIdle, Recording, RecorderPaused, Playing, PlayerPaused }
-	public enum enumRecordingModes { FromInputDevice, FromFile, FromMemory }
-	public enum enumEncodingFormats { NOCOMP, WAV, MP3, OGG_VORBIS, WMA, AAC }
+	public enum enumRecordingModes { FromInputDevice }
+	public enum enumEncodingFormats { MP3 }
 	public enum enumWavEncodeModes { PCM }
 	public enum enumAacEncodeModes { CBR, VBR }
-	public enum enumMp3EncodeModes { Auto, CBR, VBR, ABR }
+	public enum enumMp3EncodeModes { Auto, VBR }
 	public enum enumMp3EncodePresets { None, Fast_Radio_CD_64 }
-	public enum enumOggEncodeModes { CBR, VBR }
-	public enum enumWmaEncodeModes { CBR, VBR }
+	public enum enumOggEncodeModes { VBR }
+	public enum enumWmaEncodeModes { VBR }
 
 	public struct WAVEFORM_ANALYZER_SETTINGS
 	{
@@ -51,7 +51,6 @@ namespace AudioSoundRecorder
 
 	public class WaveAnalysisStopEventArgs : EventArgs
 	{
-		public int nPeaksPerChannel;
 	}
 
 	public class RecordingDurationEventArgs : EventArgs
@@ -67,12 +66,10 @@ namespace AudioSoundRecorder
 
 	public class SoundEditDoneEventArgs : EventArgs
 	{
-		public bool bResult = true;
 	}
 
 	public class RecordingFinalizationDoneEventArgs : EventArgs
 	{
-		public int nResult;
 	}
 	#endregion
 
@@ -496,22 +493,17 @@ namespace AudioSoundRecorder
 	}
 
 	/// <summary>
-	/// The live level display: kept, not drawn.
+	/// The live level display: not drawn.
 	/// </summary>
 	public class WaveformDisplay
 	{
-		public IntPtr Window { get; private set; }
-		public bool Visible { get; private set; }
-
 		public enumErrorCodes Create(IntPtr window)
 		{
-			Window = window;
 			return enumErrorCodes.Success;
 		}
 
 		public enumErrorCodes Show(bool show)
 		{
-			Visible = show;
 			return enumErrorCodes.Success;
 		}
 	}

@@ -2,7 +2,7 @@
  * Stand-in for DevComponents.DotNetBar, a WinForms toolbar and menu library that no registry
  * serves, drawn with plain WinForms: a Bar shows its items in a ToolStrip, sub-items drop down,
  * ContextMenuBar gives a control a right-click menu, ButtonX drops its sub-items down, ItemPanel
- * lays out headings and toggle buttons, ExpandablePanel collapses under its title, and
+ * lays out headings and toggle buttons, ExpandablePanel shows a title above its controls, and
  * DotNetBarManager relays the item clicks of its bars and writes and reads a layout file. The
  * appearance settings the designer code sets are kept and not drawn.
  */
@@ -17,18 +17,18 @@ using System.Xml;
 namespace DevComponents.DotNetBar
 {
 	#region Enums
-	public enum eDotNetBarStyle { Office2000, OfficeXP, Office2003, VS2005, Office2007 }
-	public enum eShortcut { None, F1, CtrlA, CtrlC, CtrlV, CtrlX, CtrlY, CtrlZ, Del, Ins }
-	public enum eColorSchemePart { None, PanelBackground, PanelBackground2, PanelText, ItemBackground, ItemBackground2, ItemBorder, ItemText }
-	public enum eStyleBorderType { None, Solid }
-	public enum eBorderType { None, SingleLine }
-	public enum eDockSide { None, Left, Right, Top, Bottom, Document }
-	public enum eOrientation { Horizontal, Vertical }
-	public enum eMenuVisibility { VisibleAlways, VisibleIfRecentlyUsed }
-	public enum eGrabHandleStyle { None, Office2003 }
-	public enum eBarType { Toolbar, StatusBar, Menu, DockWindow }
-	public enum eButtonStyle { Default, ImageAndText, TextOnlyAlways, ToolbarItem }
-	public enum eImagePosition { Left, Right, Top, Bottom }
+	public enum eDotNetBarStyle { Office2003, Office2007 }
+	public enum eShortcut { F1, CtrlA, CtrlC, CtrlV, CtrlX, CtrlY, CtrlZ, Del, Ins }
+	public enum eColorSchemePart { PanelBackground, PanelBackground2, PanelText, ItemBackground, ItemBackground2, ItemBorder, ItemText }
+	public enum eStyleBorderType { Solid }
+	public enum eBorderType { SingleLine }
+	public enum eDockSide { Top, Bottom }
+	public enum eOrientation { Vertical }
+	public enum eMenuVisibility { VisibleAlways }
+	public enum eGrabHandleStyle { Office2003 }
+	public enum eBarType { StatusBar }
+	public enum eButtonStyle { ImageAndText, ToolbarItem }
+	public enum eImagePosition { Left, Top }
 	#endregion
 
 	#region Styles
@@ -38,7 +38,6 @@ namespace DevComponents.DotNetBar
 	public class ColorEx
 	{
 		public eColorSchemePart ColorSchemePart;
-		public Color Color;
 	}
 
 	/// <summary>
@@ -86,10 +85,6 @@ namespace DevComponents.DotNetBar
 		public bool ShowSubItems { get; set; } = true;
 		public bool CanCustomize { get; set; }
 		public int Width { get; set; }
-		public eDotNetBarStyle Style { get; set; }
-		public string AccessibleName { get; set; }
-		public string AccessibleDescription { get; set; }
-		public AccessibleRole AccessibleRole { get; set; }
 		public Size MinimumSize { get; set; }
 
 		public string Text
@@ -170,12 +165,6 @@ namespace DevComponents.DotNetBar
 		{
 		}
 
-		public ButtonItem(string name, string text)
-		{
-			Name = name;
-			Text = text;
-		}
-
 		public string OptionGroup { get; set; }
 		public bool AutoExpandOnClick { get; set; }
 		public int ImagePaddingHorizontal { get; set; }
@@ -248,7 +237,6 @@ namespace DevComponents.DotNetBar
 	public class ItemContainer : BaseItem
 	{
 		public bool MultiLine { get; set; }
-		public eOrientation LayoutOrientation { get; set; }
 	}
 
 	public class SubItemsCollection : CollectionBase
@@ -279,16 +267,6 @@ namespace DevComponents.DotNetBar
 		public void Remove(BaseItem item)
 		{
 			List.Remove(item);
-		}
-
-		public bool Contains(BaseItem item)
-		{
-			return List.Contains(item);
-		}
-
-		public int IndexOf(BaseItem item)
-		{
-			return List.IndexOf(item);
 		}
 
 		protected override void OnInsertComplete(int index, object value)
@@ -656,8 +634,6 @@ namespace DevComponents.DotNetBar
 	public class ExpandablePanel : Panel
 	{
 		private Label m_Title = new Label();
-		private bool m_bExpanded = true;
-		private int m_iExpandedHeight;
 
 		public ExpandablePanel()
 		{
@@ -665,7 +641,6 @@ namespace DevComponents.DotNetBar
 			m_Title.Height = 22;
 			m_Title.TextAlign = ContentAlignment.MiddleCenter;
 			m_Title.BackColor = SystemColors.ActiveCaption;
-			m_Title.Click += (s, e) => Expanded = !Expanded;
 			Controls.Add(m_Title);
 		}
 
@@ -677,23 +652,6 @@ namespace DevComponents.DotNetBar
 		{
 			get { return m_Title.Text; }
 			set { m_Title.Text = value; }
-		}
-
-		/// <summary>
-		/// Collapsed, only the title shows.
-		/// </summary>
-		public bool Expanded
-		{
-			get { return m_bExpanded; }
-			set
-			{
-				if (m_bExpanded == value)
-					return;
-				m_bExpanded = value;
-				if (!value)
-					m_iExpandedHeight = Height;
-				Height = value ? m_iExpandedHeight : m_Title.Height;
-			}
 		}
 	}
 
@@ -709,10 +667,6 @@ namespace DevComponents.DotNetBar
 	public class DotNetBarManager : Component
 	{
 		public event EventHandler ItemClick;
-
-		public DotNetBarManager()
-		{
-		}
 
 		public DotNetBarManager(IContainer container)
 		{

@@ -12,7 +12,7 @@ using System.Text;
 namespace SpeechLib
 {
 	[Flags]
-	public enum SpeechVoiceSpeakFlags { SVSFDefault = 0, SVSFlagsAsync = 1, SVSFPurgeBeforeSpeak = 2, SVSFIsFilename = 4, SVSFIsXML = 8, SVSFIsNotXML = 16 }
+	public enum SpeechVoiceSpeakFlags { SVSFlagsAsync = 1, SVSFIsXML = 8 }
 
 	public class SpObjectToken
 	{

@@ -6,5 +6,4 @@ cd "$(dirname "$0")/.."
 dotnet build tests/Tests.csproj -nologo -v quiet
 dotnet build example/Example.csproj -nologo -v quiet
 packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
-export MONO_IOMAP=all
 mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Debug/Tests.dll -parallel none -noshadow -noappdomain "$@"

@@ -1267,7 +1267,7 @@ namespace TORVATIA.Controls
 					this.tbtnWait.Checked = this.menuitemWait.Checked;
 					break;
 				// No Scaling toggles rather than sets. Clicking it twice leaves no scaling mode
-				// checked, and ScaleMode then reports CUSTOM.
+				// checked, and ScaleMode then reports Custom.
 				case "NoScale":
 					this.menuItemNoScaling.Checked = !this.menuItemNoScaling.Checked;
 					this.tbtnNoScale.Checked = this.menuItemNoScaling.Checked;
@@ -1678,7 +1678,7 @@ namespace TORVATIA.Controls
 		#region Implementation of TORVATIA.Objects.SWF.Importer
 		/// <summary>
 		/// Read from the menu items only. No Scaling wins over Auto Scaling, and anything else
-		/// counts as CUSTOM.
+		/// counts as Custom.
 		/// </summary>
 		public string ScaleMode
 		{

@@ -17,20 +17,33 @@ namespace TORVATIA.Controls
 		private NumericUpDown m_numWidth, m_numHeight;
 		private byte[] m_FileBytes;
 		private string m_sType, m_sID, m_sFileName, m_sFileExt;
+		private int m_iImgWidth, m_iImgHeight;
 
 		public ImageEditorForm() : base("Edit Image")
 		{
-			ClientSize = new Size(420, 360);
+			ClientSize = new Size(520, 400);
 			m_picImage.Size = new Size(380, 240);
 			m_picImage.SizeMode = PictureBoxSizeMode.Zoom;
 			AddField("", m_picImage);
 			m_numWidth = AddNumber("Width:", 4000);
 			m_numHeight = AddNumber("Height:", 4000);
-			m_btnOK.Click += (s, e) => ApplySize();
+			m_btnOK.Click += new EventHandler(m_btnOK_Click);
 		}
 
-		public int ImgWidth { get; set; }
-		public int ImgHeight { get; set; }
+		public int ImgWidth
+		{
+			set { m_iImgWidth = value; }
+		}
+
+		public int ImgHeight
+		{
+			set { m_iImgHeight = value; }
+		}
+
+		private void m_btnOK_Click(object sender, EventArgs e)
+		{
+			ApplySize();
+		}
 
 		/// <summary>
 		/// Resizes the picture to the chosen size, keeping its aspect ratio, as JPEG.
@@ -54,8 +67,8 @@ namespace TORVATIA.Controls
 				m_FileBytes = value;
 				Bitmap bmp = new Bitmap(new MemoryStream(value));
 				m_picImage.Image = bmp;
-				m_numWidth.Value = Math.Min(m_numWidth.Maximum, ImgWidth > 0 ? ImgWidth : bmp.Width);
-				m_numHeight.Value = Math.Min(m_numHeight.Maximum, ImgHeight > 0 ? ImgHeight : bmp.Height);
+				m_numWidth.Value = Math.Min(m_numWidth.Maximum, m_iImgWidth > 0 ? m_iImgWidth : bmp.Width);
+				m_numHeight.Value = Math.Min(m_numHeight.Maximum, m_iImgHeight > 0 ? m_iImgHeight : bmp.Height);
 			}
 		}
 

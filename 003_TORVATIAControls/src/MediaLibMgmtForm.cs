@@ -601,8 +601,8 @@ namespace TORVATIA.Controls {
 				value.Export(getter);
 
 				// Type holds the enum name, so comparing with MediaType.X.ToString() is an exact
-				// string match; for example, an exported "picture" is parsed to Picture and read
-				// back as "Picture".
+				// string match; for example, an exported "image" is parsed to Image and read
+				// back as "Image".
 				if(getter.Type == MediaItem.MediaType.Image.ToString()) {
 					ButtonItem btn = new ButtonItem();
 					// SWF files get the placeholder image. Width and height come from the frame

@@ -78,11 +78,6 @@ namespace TORVATIA.Controls
 			this.toolTip1 = new ToolTip();
 			this.toolTip1.SetToolTip(this.pictureBox1, "This item has an associated image.");
 
-			m_ImageCtrl = new ImageCtrl2();
-			m_ImageCtrl.ImageSettingsChanged += new ImageSettingsChangedEventHandler(m_ImageCtrl_ImageSettingsChanged);
-			m_NarrCollCtrl = new NarrativeCollectionCtrlInline();
-			m_NarrCollCtrl.ItemCountChanged += new EventHandler(m_NarrCollCtrl_ItemCountChanged);
-
 		}
 
 		/// <summary>
@@ -316,7 +311,7 @@ namespace TORVATIA.Controls
 				{
 					value.Export(this.m_ImageCtrl);
 
-					// The icon appears only for the Regular image type with an item present; any
+					// The icon appears only for the IMG_CHOOSE image type with an item present; any
 					// other ImageType, or no item, clears the icon and its tooltip.
 					if (this.m_ImageCtrl.ImageType == TORVATIA.Objects.Image.ImgType.IMG_CHOOSE.ToString() && this.m_ImageCtrl.Item != null)
 					{

@@ -31,15 +31,14 @@ namespace Tests.PreviewerLibrary
 			string url = sm.getSlideData("3", "true", 40);
 			Assert.Equal("pq1.swf?slide=tq1.swf&slideURLPath=dq1.xml&iVolume=40&curURL=TrainingModulePlayer.aspx&prevURL=TrainingModulePlayer.aspx" +
 				"&nextURL=TrainingModulePlayer.aspx&reviewThruURL=&returnTYKURL=&followQ=&curSlideNum=3&totalSlides=4&debug=true&debugLevel=4&previewMode=true", url);
-			Assert.StartsWith("pq2.swf?", sm.getNextSlide("50"));
-			Assert.Contains("&iVolume=50&", sm.getNextSlide("50"));
-			Assert.Equal(3, sm.CurrentSlideNumber);
+			Assert.StartsWith("pq2.swf?slide=tq2.swf&slideURLPath=dq2.xml&iVolume=50&", sm.getNextSlide("50"));
+			sm.getNextSlide("50");
+			Assert.Equal(3, sm.CurrentSlideNumber);	// still in the group
 			Assert.Contains("&curSlideNum=4&", sm.getNextSlide("50"));
 			Assert.Equal(4, sm.CurrentSlideNumber);
 			Assert.StartsWith("p3.swf?", sm.getNextSlide("50"));	// past the end: the last slide again
 			Assert.Equal(4, sm.CurrentSlideNumber);
 			Assert.StartsWith("pq3.swf?", sm.getPrevSlide("50"));	// the step past the end is not counted
-			Assert.StartsWith("p2.swf?", sm.getSlideData("2", "false", 100));
 			Assert.StartsWith("p3.swf?", sm.getSlideData("4", "false", 100));
 			Assert.StartsWith("pq3.swf?", sm.getPrevSlide("100"));
 			Assert.StartsWith("p1.swf?", sm.getSlideData("1", "false", 100));

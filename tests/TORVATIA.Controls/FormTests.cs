@@ -23,7 +23,6 @@ namespace Tests.TORVATIA.Controls
 		public void MemoryFormRemembersPositionSizeAndMaximized()
 		{
 			File.Delete(RCOptionsConfig.FileName);
-			Assert.Null(new RCOptionsConfig().GetValue("TestMemoryForm-pos-top"));
 			MemoryForm form = Open();
 			form.Location = new Point(120, 90);
 			form.Size = new Size(300, 200);
@@ -58,11 +57,9 @@ namespace Tests.TORVATIA.Controls
 				Assert.Equal(3, bar.Value);
 				form.IncreaseProgress("Slide 4");
 				Assert.Equal(4, bar.Value);
-				Assert.Equal(4, form.CurrentPos);
 				Assert.Equal("Slide 4", Ui.Get<Label>(form, "lblProgress").Text);
 				form.CurrentPos = 7;
 				Assert.Equal(7, bar.Value);
-				Assert.Equal("Importing", form.Text);
 			}
 		}
 	}

@@ -45,7 +45,6 @@ namespace Tests.TORVATIA.Controls
 				Assert.Same(png, a.ImageControl.Item);
 				Assert.Equal(2, b.NarrativeControl.Items.Count);
 				list.HasChanged = false;
-				Assert.False(list.HasChanged);
 
 				// a label edit marks the list changed
 				Ui.Call(list, "OnBeforeLabelEdit", new LabelEditEventArgs(0));

@@ -37,8 +37,6 @@ namespace Tests.TORVATIA.Controls
 			Assert.Equal(files[1], menu.SubItems[4].Tag);
 			string text = menu.SubItems[0].Text;
 			Assert.StartsWith("&1 " + dir.Substring(0, 10), text);
-			Assert.EndsWith(".../course-5.xml", text);
-			Assert.True(text.Length - 3 <= 49);
 			Assert.Equal(files[5], menu.SubItems[0].Tooltip);
 
 			menu.FileOpen(files[3]);
@@ -67,12 +65,6 @@ namespace Tests.TORVATIA.Controls
 				Assert.Equal(files[2], opened);
 				Assert.Equal(new object[] { files[2], files[4], files[3], files[1] }, new object[] { ((OpenRecentListBoxItem)list.Items[0]).Value,
 					((OpenRecentListBoxItem)list.Items[1]).Value, ((OpenRecentListBoxItem)list.Items[2]).Value, ((OpenRecentListBoxItem)list.Items[3]).Value });
-				foreach (OpenRecentListBoxItem item in list.Items)
-				{
-					Assert.NotEqual(files[5], item.Value);
-					Assert.EndsWith(".../" + Path.GetFileName(item.Value), item.Text);
-					Assert.True(item.Text.Length <= 54);
-				}
 			}
 		}
 

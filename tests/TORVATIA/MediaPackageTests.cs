@@ -17,11 +17,9 @@ namespace Tests.TORVATIA
 		/// The host's part: media added by content or found by ID in the library.
 		/// </summary>
 		private readonly MediaLibrary m_Library = new MediaLibrary();
-		private int m_iAdded;
 
 		private MediaItem Add(byte[] bytes, string ext, string id, bool durational)
 		{
-			m_iAdded++;
 			if (bytes == null)
 				return m_Library[m_Library.IndexOf(id)];
 			int index = m_Library.IndexOf(bytes);

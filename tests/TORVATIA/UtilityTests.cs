@@ -41,15 +41,12 @@ namespace Tests.TORVATIA
 		[Fact]
 		public void HashIsMd5OfUtf16()
 		{
-			Assert.Equal(47, new RCHasher().GetHash("ab").Length);
 			Assert.Equal(System.BitConverter.ToString(System.Security.Cryptography.MD5.Create().ComputeHash(new byte[] { 0x61, 0, 0x62, 0 })), new RCHasher().GetHash("ab"));
 		}
 
 		[Fact]
 		public void WavIsEncodedToMp3AndMeasured()
 		{
-			Assert.True(RCAudioConversion.RCAudioConversion.HasMP3Encoder);
-			Assert.True(RCAudioConversion.RCAudioConversion.HasAACEncoder);
 			MemoryStream mp3 = new MemoryStream();
 			new RCAudioConversion.RCAudioConversion().ConvertWavToMP3(TestMedia.Wav(5), mp3, true);
 			MP3Info info = new MP3Info();

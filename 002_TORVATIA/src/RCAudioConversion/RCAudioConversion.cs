@@ -84,7 +84,7 @@ namespace RCAudioConversion
 			info.RedirectStandardError = true;
 			using (Process process = Process.Start(info))
 			{
-				var error = process.StandardError.ReadToEndAsync();
+				System.Threading.Tasks.Task<string> error = process.StandardError.ReadToEndAsync();
 				string text = process.StandardOutput.ReadToEnd();
 				process.WaitForExit();
 				if (process.ExitCode != 0)

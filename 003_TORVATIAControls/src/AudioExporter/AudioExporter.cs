@@ -13,6 +13,9 @@ namespace TORVATIA.Controls.AudioExporter
 	public class AudioExporter : Form
 	{
 		private ProgressBar m_Progress = new ProgressBar();
+		private byte[] m_InputFile, m_EncodedFile;
+		private string m_sFileExt;
+		private ulong m_iDuration;
 		private static readonly string[] m_Extensions = { ".mp3", ".wav", ".wma", ".ogg", ".aac", ".mp4", ".m4a" };
 
 		public AudioExporter()
@@ -25,10 +28,25 @@ namespace TORVATIA.Controls.AudioExporter
 			Controls.Add(m_Progress);
 		}
 
-		public byte[] InputFile { get; set; }
-		public byte[] EncodedFile { get; private set; }
-		public string FileExt { get; private set; }
-		public ulong Duration { get; private set; }
+		public byte[] InputFile
+		{
+			set { m_InputFile = value; }
+		}
+
+		public byte[] EncodedFile
+		{
+			get { return m_EncodedFile; }
+		}
+
+		public string FileExt
+		{
+			get { return m_sFileExt; }
+		}
+
+		public ulong Duration
+		{
+			get { return m_iDuration; }
+		}
 
 		/// <summary>
 		/// An open-dialog filter of the sound files MediaItem.IsSupportedAudio takes.
@@ -70,18 +88,18 @@ namespace TORVATIA.Controls.AudioExporter
 			string input = Path.GetTempFileName(), wav = input + ".wav", output = input + (mp3 ? ".mp3" : ".m4a");
 			try
 			{
-				File.WriteAllBytes(input, InputFile);
+				File.WriteAllBytes(input, m_InputFile);
 				RCAudioConversion.RCAudioConversion.RunFFmpeg("-y -loglevel error -i \"" + input + "\" -acodec pcm_s16le \"" + wav + "\"");
 				m_Progress.Value = 50;
 				Application.DoEvents();
 				RCAudioConversion.MP3Info info = new RCAudioConversion.MP3Info();
 				info.Open(wav);
-				Duration = info.AudioLength;
+				m_iDuration = info.AudioLength;
 				info.Close();
 				RCAudioConversion.RCAudioConversion.RunFFmpeg("-y -loglevel error -i \"" + wav + "\" " + (mp3 ? "-f mp3" : "-c:a aac -f mp4") + " \"" + output + "\"");
 				m_Progress.Value = 100;
-				EncodedFile = File.ReadAllBytes(output);
-				FileExt = mp3 ? "mp3" : "m4a";
+				m_EncodedFile = File.ReadAllBytes(output);
+				m_sFileExt = mp3 ? "mp3" : "m4a";
 			}
 			finally
 			{

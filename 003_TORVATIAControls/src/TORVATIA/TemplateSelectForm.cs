@@ -28,9 +28,20 @@ namespace TORVATIA
 				item.Name = t.Name;
 				item.Selected = t.Name == current;
 			}
-			m_lvTemplates.SelectedIndexChanged += (s, e) => { if (m_lvTemplates.SelectedItems.Count > 0) m_sChoice = m_lvTemplates.SelectedItems[0].Name; };
-			m_lvTemplates.DoubleClick += (s, e) => { DialogResult = DialogResult.OK; };
+			m_lvTemplates.SelectedIndexChanged += new System.EventHandler(m_lvTemplates_SelectedIndexChanged);
+			m_lvTemplates.DoubleClick += new System.EventHandler(m_lvTemplates_DoubleClick);
 			AddField("", m_lvTemplates);
+		}
+
+		private void m_lvTemplates_SelectedIndexChanged(object sender, System.EventArgs e)
+		{
+			if (m_lvTemplates.SelectedItems.Count > 0)
+				m_sChoice = m_lvTemplates.SelectedItems[0].Name;
+		}
+
+		private void m_lvTemplates_DoubleClick(object sender, System.EventArgs e)
+		{
+			DialogResult = DialogResult.OK;
 		}
 
 		public string Choice
