@@ -55,13 +55,13 @@ namespace PreviewerLibrary
 			// parsed.
 			StreamReader sr = new StreamReader(manifestFile);
 			string xmlString = sr.ReadToEnd();
+			sr.Close();
 			xtr = new XmlTextReader(new StringReader(xmlString));				
 			// Keeps the parser from fetching any DTD or entity the manifest references.
 			xtr.XmlResolver = null;
 
 			xmlManifestDoc.Load(xtr);
 			xtr.Close();
-			sr.Close();
 
 			// FirstChild is the document's first node, so the root element must come first, with
 			// no XML declaration or comment before it; the root's first child becomes slide 1.
@@ -216,7 +216,7 @@ namespace PreviewerLibrary
 		{
 
 			currentSlideNumber = 1;
-			if (slideNumber ==1)
+			if (slideNumber ==1 || xmlFirstNode.NextSibling == null)
 				return xmlFirstNode;
 			XmlNode cNode = xmlFirstNode.NextSibling;
 			int cNumber = 2; 

@@ -47,6 +47,11 @@ namespace Tests.PreviewerLibrary
 
 			// a QuestionGroup as the second node: the jump past it counts all its questions
 			Assert.StartsWith("p3.swf?", Load("").getSlideData("3", "false", 100));
+
+			// a single slide: a jump past it shows that slide
+			string file = Path.GetTempFileName();
+			File.WriteAllText(file, "<Manifest>" + Node("Slide", "1") + "</Manifest>");
+			Assert.StartsWith("p1.swf?", new StateMachine(file).getSlideData("2", "false", 100));
 		}
 	}
 }
