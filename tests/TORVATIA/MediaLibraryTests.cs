@@ -101,6 +101,9 @@ namespace Tests.TORVATIA
 			again.Import(holder);	// the same holder imported twice counts once
 			Assert.True(item.InUse);
 			Assert.Equal(3, item.ReferenceCount);
+			Audio moved = new Audio(holder);
+			moved.Import(new AudioSave { AudioType = "SND_NONE", Pause = "1" });	// given no item, it lets this one go
+			Assert.Equal(3, item.ReferenceCount);
 
 			MediaPackage package = new MediaPackage(new MediaPackageSave { Image = image, NarrativeCollection = new NarrativeCollection() });
 			MediaPackageCollection packages = new MediaPackageCollection();

@@ -194,11 +194,12 @@ namespace EldaVia.MediaLibrary
 		{
 			FlashContainer cont;
 			FileStream fs = null;
-			FLVUnpacker flv;
+			FLVUnpacker flv = null;
 			try
 			{
 				// Only whether FromFile throws matters here.
 				System.Drawing.Image img = System.Drawing.Image.FromFile(filename);
+				img.Dispose();
 				type = ImageType.Image;
 				return true;
 			}
@@ -220,12 +221,13 @@ namespace EldaVia.MediaLibrary
 
 			try
 			{
-				// The stream is closed on both the success path and the failure path, so the file
-				// is not left open.
+				// The stream is closed and the unpacker released on both the success path and the
+				// failure path, so the file is not left open.
 				fs=new FileStream(filename,FileMode.Open,FileAccess.Read);
 
 				flv = new FLVUnpacker(fs);
 				flv.Unpack();
+				flv.Release();
 				fs.Close();
 
 				type = ImageType.FLV;
@@ -233,6 +235,8 @@ namespace EldaVia.MediaLibrary
 			}
 			catch
 			{
+				if (flv != null)
+					flv.Release();
 				if (fs != null)
 					fs.Close();
 			}

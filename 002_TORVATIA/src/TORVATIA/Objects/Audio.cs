@@ -84,6 +84,13 @@ namespace TORVATIA.Objects
 			// "SND_AUDIOFILE".
 			m_AudioType	= (AudioType)Enum.Parse ( typeof(AudioType), importer.AudioType );	
 			m_sVoice	= importer.Voice;
+			// The item held before lets go of this holder, so it is no longer counted or kept.
+			if (m_Item != null)
+			{
+				m_Item.MediaItemDelete -= new System.ComponentModel.CancelEventHandler(m_Item_MediaItemDelete);
+				m_Item.MediaItemDeleteComplete -= new EventHandler(m_Item_MediaItemDeleteComplete);
+				m_Item.MediaItemUsed -= new InUseEventHandler(m_Item_MediaItemUsed);
+			}
 			m_Item		= importer.Item;
 			m_sPause	= importer.Pause;
 			
