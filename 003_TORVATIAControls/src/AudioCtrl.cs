@@ -569,9 +569,9 @@ namespace TORVATIA.Controls
                 btnxPreview.Enabled = true;
 
             }
-            else if (menuItemAudioFile.Checked)
+            else if (menuItemAudioFile.Checked && m_FileBytes != null)
             {
-                string temp = Path.GetTempFileName();
+                string temp = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
                 // Loads m_FileBytes into the recorder; playback itself begins in
                 // audioSoundRecorder1_RecordingFinalizationDone.
                 audioSoundRecorder1.StartFromMemory(temp, m_FileBytes, m_FileBytes.Length);
@@ -890,10 +890,12 @@ namespace TORVATIA.Controls
 
         /// <summary>
         /// Runs whenever Audio File's checked state changes in either direction, including through
-        /// SetOption. Voice check marks are cleared only when it becomes checked.
+        /// SetOption, but acts only when it becomes checked.
         /// </summary>
         private void menuItemAudioFile_CheckedChanged(object sender, EventArgs e)
         {
+            if (!menuItemAudioFile.Checked)
+                return;
             btnxPreview.Enabled = true;
             if (menuItemAudioFile.Checked)
             {
@@ -932,7 +934,8 @@ namespace TORVATIA.Controls
                     using (MediaItemSaveForm form = new MediaItemSaveForm())
                     {
                         form.MediaType = MediaItem.MediaType.Audio;
-                        form.ShowDialog(this);
+                        if (form.ShowDialog(this) != DialogResult.OK)
+                            return;
                         // AudioAddEventArgs below is built from m_FileBytes, m_sAudioExt and
                         // m_iDuration, which the exporter setters fill, so this export has to come
                         // first.
@@ -943,6 +946,8 @@ namespace TORVATIA.Controls
                             AudioAddEventArgs args = new AudioAddEventArgs(m_FileBytes,
                                 m_sAudioExt, form.MediaItemName, m_iDuration);
                             audioAdded(this, args);
+                            if (args.Item == null)
+                                return;
                             m_Item = args.Item;
                             // The recorded item always answers the in-use query with true; see
                             // m_Item_MediaItemUsed.

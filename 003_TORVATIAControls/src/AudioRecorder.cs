@@ -146,7 +146,7 @@ namespace TORVATIA.Controls {
 				this.lblStatus.Text = "Idle";
 			}
 			else {
-				m_sTempOutput = Path.GetTempFileName();
+				m_sTempOutput = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 				audioSoundRecorder1.SetRecordingMode(enumRecordingModes.FromInputDevice);
 				audioSoundRecorder1.StartFromInputDevice("");
 				this.btnxPause.Enabled = true;
@@ -277,6 +277,7 @@ namespace TORVATIA.Controls {
 						f.InputFile = tempBytes;
 						f.ShowDialog(this);
 						m_FileBytes = f.EncodedFile;
+						f.Dispose();
 						m_sFileExt  = "m4a";
 					}
 				}

@@ -198,6 +198,8 @@ namespace TORVATIA.Controls
                 {
                     ImageAddEventArgs args = new ImageAddEventArgs(bytes,m_sImageExt,Path.GetFileName(fileName));
                     ImageAdded(this,args);
+                    if (m_Item != null)
+                        m_Item.MediaItemUsed -= new EldaVia.MediaLibrary.InUseEventHandler(m_Item_MediaItemUsed);
                     m_Item = args.Item;
                     // Answering the item's in-use query keeps it marked as used while this panel
                     // shows it. Dispose removes the handler from the item that is current at that
@@ -765,6 +767,8 @@ namespace TORVATIA.Controls
 						// away.
 						ImageAddEventArgs args = new ImageAddEventArgs(_arrFileBytes, m_sImageExt, Path.GetFileName(dlg.FileName) );
 						ImageAdded(this, args );
+						if (m_Item != null)
+							m_Item.MediaItemUsed -= new EldaVia.MediaLibrary.InUseEventHandler(m_Item_MediaItemUsed);
 						m_Item = args.Item;
 						m_Item.MediaItemUsed += new EldaVia.MediaLibrary.InUseEventHandler(m_Item_MediaItemUsed);
 						m_Item.Export( this );
@@ -957,22 +961,28 @@ namespace TORVATIA.Controls
 					{
 						_sToolTipText = "Name: " + m_sFileName + "\n";
 						// SWF frame sizes are in twips, 20 per pixel. For example, XMin 0 and XMax
-						// 6400 give a width of 320.
-						_sToolTipText += "Dimensions: " + (c.FrameSize.XMax/20-c.FrameSize.XMin/20) + "x" + (c.FrameSize.YMax/20-c.FrameSize.YMin/20) + "\n";
-						_sToolTipText += "Frames: " + c.NumberOfFrames.ToString("###,###") + "\nFrame Rate: " + c.FrameRate + " frames/sec\n";
+						// 6400 give a width of 320. A clip that no probe could read has no sizes.
+						if(c != null)
+						{
+							_sToolTipText += "Dimensions: " + (c.FrameSize.XMax/20-c.FrameSize.XMin/20) + "x" + (c.FrameSize.YMax/20-c.FrameSize.YMin/20) + "\n";
+							_sToolTipText += "Frames: " + c.NumberOfFrames.ToString("###,###") + "\nFrame Rate: " + c.FrameRate + " frames/sec\n";
+						}
 						_sToolTipText += "File Size: " + bytes.Length.ToString("###,###") + " bytes";
 						SetSwfMode();
 					}
 					else
 					{
 						_sToolTipText = "Name: " + m_sFileName + "\n";
-						_sToolTipText += "Dimensions: " + (c.FrameSize.XMax/20-c.FrameSize.XMin/20) + "x" + (c.FrameSize.YMax/20-c.FrameSize.YMin/20) + "\n";
-						_sToolTipText += "Frames: " + c.NumberOfFrames.ToString("###,###") + "\nFrame Rate: " + c.FrameRate + " frames/sec\n";
-						FlashUtilities _flashUtilities = new FlashUtilities(c);
-						// TimeSpan counts 100 ns ticks, 10,000,000 per second, so Duration is
-						// taken as seconds. For example, 90 shows as 00:01:30.
-						System.TimeSpan _flashDuration = new TimeSpan((long)_flashUtilities.Duration*10000000);
-						_sToolTipText += "Duration: " + _flashDuration + "\n";
+						if(c != null)
+						{
+							_sToolTipText += "Dimensions: " + (c.FrameSize.XMax/20-c.FrameSize.XMin/20) + "x" + (c.FrameSize.YMax/20-c.FrameSize.YMin/20) + "\n";
+							_sToolTipText += "Frames: " + c.NumberOfFrames.ToString("###,###") + "\nFrame Rate: " + c.FrameRate + " frames/sec\n";
+							FlashUtilities _flashUtilities = new FlashUtilities(c);
+							// TimeSpan counts 100 ns ticks, 10,000,000 per second, so Duration is
+							// taken as seconds. For example, 90 shows as 00:01:30.
+							System.TimeSpan _flashDuration = new TimeSpan((long)_flashUtilities.Duration*10000000);
+							_sToolTipText += "Duration: " + _flashDuration + "\n";
+						}
 						_sToolTipText += "File Size: " + bytes.Length.ToString("###,###") + " bytes";
 						SetFlvMode();
 					}
@@ -1024,7 +1034,9 @@ namespace TORVATIA.Controls
 					}
 					catch(Exception)
 					{
-				
+						// Bytes that do not decode leave no preview of an earlier picture behind.
+						pictureBox1.Image = null;
+						tipImg.SetToolTip(this.pictureBox1, "");
 					}		
 				}
 			}
@@ -1232,17 +1244,26 @@ namespace TORVATIA.Controls
 								{
 									MediaItemSaveForm _MedForm = new MediaItemSaveForm();
                                     _MedForm.MediaType = MediaItem.MediaType.Image;
+									MediaItem _oldItem = m_Item;
 									m_Item = new MediaItem(f);
 									m_Item.Export(this);
                                     // The proposed name adds "_1" before the extension. For
                                     // example, "logo.png" becomes "logo_1.png".
                                     _MedForm.MediaItemName = Path.GetFileNameWithoutExtension(m_sFileName) + "_1" + Path.GetExtension(m_sFileName);
-									_MedForm.ShowDialog();
+									// A cancelled name keeps the item that was shown before the edit.
+									if(_MedForm.ShowDialog() != DialogResult.OK)
+									{
+										_MedForm.Dispose();
+										m_Item = _oldItem;
+										m_Item.Export(this);
+										break;
+									}
 
 									// The edited bytes are registered with ".jpg" whatever the
 									// original extension was. The item from ImageAdded then
 									// replaces the temporary one built from the editor.
 									ImageAddEventArgs _imageArgs = new ImageAddEventArgs(m_FileBytes, ".jpg", _MedForm.MediaItemName);
+									_MedForm.Dispose();
 									ImageAdded(this, _imageArgs);
 									m_Item = _imageArgs.Item;
 									m_Item.Export(this);
@@ -1591,6 +1612,8 @@ namespace TORVATIA.Controls
 						{
 							ImageAddEventArgs _args = new ImageAddEventArgs(_arrFileBytes, ".jpg", _f.MediaItemName );
 							ImageAdded(this, _args );
+							if (m_Item != null)
+								m_Item.MediaItemUsed -= new EldaVia.MediaLibrary.InUseEventHandler(m_Item_MediaItemUsed);
 							m_Item = _args.Item;
 							m_Item.MediaItemUsed +=new EldaVia.MediaLibrary.InUseEventHandler(m_Item_MediaItemUsed);
 							m_Item.Export( this );
@@ -1752,18 +1775,19 @@ namespace TORVATIA.Controls
 			}
 			set
 			{
-				// True checks Maintain Aspect Ratio and false checks Scale to Fit. The other
-				// sub-item is left as it was, and bool.Parse throws on text other than True or
-				// False.
+				// True checks Maintain Aspect Ratio and false checks Scale to Fit, and the other
+				// sub-item is unchecked; bool.Parse throws on text other than True or False.
 				if(bool.Parse(value))
 				{
 					menuitemAspectRatio.Checked = true;
 					tbtnMaintainAR.Checked = true;
+					menuitemScaleToFit.Checked = tbtnScaleToFit.Checked = false;
 				}
 				else
 				{
 					menuitemScaleToFit.Checked = true;
 					tbtnScaleToFit.Checked = true;
+					menuitemAspectRatio.Checked = tbtnMaintainAR.Checked = false;
 				}
 			}
 		}

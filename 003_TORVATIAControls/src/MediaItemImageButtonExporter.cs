@@ -103,6 +103,8 @@ namespace TORVATIA.Controls
                     // picture is stretched. The tooltip still reports the source size.
                     base.Image = bmp.GetThumbnailImage(128, 128, cb, IntPtr.Zero);;
                     Tooltip = "Dimensions: " + bmp.Width.ToString() + "x" + bmp.Height.ToString() + "\nFile Size: " + value.Length.ToString("###,###") + " bytes";
+                    bmp.Dispose();
+                    ms.Dispose();
                 }
             }
         }

@@ -986,6 +986,7 @@ namespace TORVATIA.Controls {
 									swf = unpacker.Unpack ();
 									RCClasses.FlashUtilities flashUtil = new RCClasses.FlashUtilities(swf);
 									duration = (ulong)flashUtil.Duration;
+									unpacker.Release();
 									DurationalMediaItemLoad ld = new DurationalMediaItemLoad(MediaItem.MediaType.Image,
 										fileBytes, fileExt.ToLower(), Path.GetFileName(file), duration);
 									media = new DurationalMediaItem(ld);
@@ -1111,6 +1112,7 @@ namespace TORVATIA.Controls {
 				// This check guards every remaining extension, so without an AAC encoder even WAV
 				// returns null.
 				if(!RCAudioConversion.RCAudioConversion.HasAACEncoder) {
+					audioExport.Dispose();
 					return null;
 				}
 				if(sImageExt == ".wav" || sImageExt == ".ogg" || sImageExt == ".wma" || sImageExt == ".aac") {
@@ -1121,9 +1123,11 @@ namespace TORVATIA.Controls {
 					newFileExt = audioExport.FileExt;
 				}
 				else {
+					audioExport.Dispose();
 					return null;
 				}
 			}
+			audioExport.Dispose();
 			sImageExt = newFileExt;
 			return memBlock;
 		}
@@ -1138,6 +1142,7 @@ namespace TORVATIA.Controls {
 			try {
 				TORVATIA.Controls.AudioExporter.AudioExporter aExport = new TORVATIA.Controls.AudioExporter.AudioExporter();
 				dlg.Filter = aExport.AvailableAudioFormats;
+				aExport.Dispose();
 				dlg.Multiselect = true;
 				if(dlg.ShowDialog() == DialogResult.OK) {
 					try {

@@ -139,6 +139,8 @@ namespace TORVATIA.Controls {
 				clone.Text = Text;
 				clone.SubItems.Add("");
 				clone.SubItems.Add("");
+				clone.Dispose();
+				clone.m_NarrCollCtrl.Dispose();
 				clone.m_ImageCtrl = m_ImageCtrl;
 				clone.m_NarrCollCtrl = m_NarrCollCtrl;
 				return clone;
@@ -173,16 +175,18 @@ namespace TORVATIA.Controls {
 
 						MemoryStream _ms = new MemoryStream(_mig.FileBytes);
 
-						// A full FLV unpack works as the same kind of test; Release runs only
-						// after a successful unpack.
+						// A full FLV unpack works as the same kind of test; the unpacker is
+						// released either way.
+						FLVUnpacker	_flvu = null;
 						try {
-							FLVUnpacker	_flvu = new FLVUnpacker(_ms);
+							_flvu = new FLVUnpacker(_ms);
 							_flvu.Unpack();
 							_isFlv = true;
-							_flvu.Release();
 
 						} catch (UnpackerException) {
 							_isFlv = false;
+						} finally {
+							if (_flvu != null) _flvu.Release();
 						}
 
 					}
@@ -232,6 +236,7 @@ namespace TORVATIA.Controls {
 			public void Dispose() {
 				m_ImageCtrl.ImageAdded -= new ImageAddEventHandler(m_ImageCtrl_ImageAdded);
 				m_ImageCtrl.Dispose();
+				m_NarrCollCtrl.Dispose();
 			}
 		
 		}
@@ -320,11 +325,11 @@ namespace TORVATIA.Controls {
 			}
 			_target.BackColor = SystemColors.Highlight;
 			_target.ForeColor = SystemColors.HighlightText;
-			// Within 10 pixels of the bottom edge the message is sent with 1; the top test
-			// compares against this.Top, the control's offset in its parent, plus 10, and sends 0.
+			// Within 10 pixels of the bottom edge the message is sent with 1, and within 10
+			// pixels of the top edge with 0.
 			if ((_cLVW.Y + 10) > this.ClientSize.Height) { 
 				SendMessage(this.Handle, 0x115, (IntPtr)1, 0);
-			} else if (_cLVW.Y < (this.Top + 10)) {
+			} else if (_cLVW.Y < 10) {
 				SendMessage(this.Handle, 0x115, (IntPtr)0, 0);
 			}
 			m_PreviousItem = _target;
@@ -407,6 +412,7 @@ namespace TORVATIA.Controls {
 				Rectangle _r = new Rectangle(0,0,_bmp.Width, _bmp.Height);
 				SolidBrush _brs = new SolidBrush(Color.Navy);
 				_g.DrawString(ctrl.NarrativeControl.Items.Count.ToString(), _fnt, _brs, _r, _sf);
+				_g.Dispose(); _fnt.Dispose(); _brs.Dispose(); _sf.Dispose();
 
 				this.SmallImageList.Images.Add(_bmp);
 				int _count = SmallImageList.Images.Count - 1;
@@ -567,6 +573,11 @@ namespace TORVATIA.Controls {
 		/// resume it.
 		/// </summary>
 		public virtual void StartList() {
+			// The old rows are let go: the template callback no longer reaches them.
+			foreach (MediaPackageListViewItem m in this.Items) {
+				this.TemplateChangedCallback -= new RCSlideBaseCtrl.TemplateChanged(m.ImageControl.TemplateChanged);
+				m.Dispose();
+			}
 			m_MediaPkgs.Clear();
 			this.Items.Clear();
 			this.BeginUpdate();
@@ -614,6 +625,7 @@ namespace TORVATIA.Controls {
 				return hasChanged;}
 
 		set {
+			this.hasChanged = value;
 			foreach (MediaPackageListViewItem ctrl in this.Items) {
 						ctrl.ImageControl.HasChanged = ctrl.NarrativeControl.HasChanged = this.hasChanged = value;
 					}

@@ -91,6 +91,7 @@ namespace TORVATIA.Controls
 				// they are disposed here by hand.
 				m_ImageCtrl.Dispose();
 				m_NarrCollCtrl.Dispose();
+				toolTip1.Dispose();
 				if(components != null)
 				{
 					components.Dispose();
@@ -201,7 +202,9 @@ namespace TORVATIA.Controls
 			base.Refresh ();
 			// Draws a black frame inset by one pixel after the normal repaint; at the default
 			// 528x32 size it spans 526x30 starting at (1,1).
-			base.CreateGraphics().DrawRectangle(new Pen(System.Drawing.Color.Black), 1, 1, this.Width - 2, this.Height - 2);
+			using (Graphics g = base.CreateGraphics())
+			using (Pen pen = new Pen(System.Drawing.Color.Black))
+				g.DrawRectangle(pen, 1, 1, this.Width - 2, this.Height - 2);
 		}
 
 		#region MediaPackageCtrl Members
@@ -347,6 +350,8 @@ namespace TORVATIA.Controls
 					// Same drawing as m_NarrCollCtrl_ItemCountChanged; keep the two in step.
 					if (this.m_NarrCollCtrl.Items.Count > 0)
 					{
+						if (pictureBox2.Image != null && pictureBox2.Image != m_NarrImage)
+							pictureBox2.Image.Dispose();
 						pictureBox2.Image = m_NarrImage;
 
 						// The count is drawn on a copy, centered horizontally at the top. Example:
@@ -364,6 +369,7 @@ namespace TORVATIA.Controls
 						SolidBrush brush;
 						brush = new SolidBrush(Color.Navy);
                         ggg.DrawString(m_NarrCollCtrl.Items.Count.ToString(), font1, brush, rF1, sf);
+						ggg.Dispose(); font1.Dispose(); brush.Dispose(); sf.Dispose();
 						pictureBox2.Image = bmap;
 						// Exactly one narrative gets singular wording; every other positive count
 						// uses the plural.
@@ -425,6 +431,8 @@ namespace TORVATIA.Controls
 		{
 			if (this.m_NarrCollCtrl.Items.Count > 0)
 			{
+				if (pictureBox2.Image != null && pictureBox2.Image != m_NarrImage)
+					pictureBox2.Image.Dispose();
 				pictureBox2.Image = m_NarrImage;
 						
 				Bitmap bmap = new Bitmap(m_NarrImage);
@@ -439,6 +447,7 @@ namespace TORVATIA.Controls
 				SolidBrush brush;
 				brush = new SolidBrush(Color.Navy);
                 ggg.DrawString(this.m_NarrCollCtrl.Items.Count.ToString(), font1, brush, rF1, sf);
+				ggg.Dispose(); font1.Dispose(); brush.Dispose(); sf.Dispose();
 						
 				pictureBox2.Image = bmap;
                 if (this.m_NarrCollCtrl.Items.Count == 1)

@@ -102,10 +102,12 @@ namespace TORVATIA.Controls
             // One config instance collects every key, and Save is called once after all of them
             // are added.
             RCOptionsConfig cfg = new RCOptionsConfig();
+            // A minimized or maximized window keeps the place and size it has when restored.
+            System.Drawing.Rectangle bounds = this.WindowState == FormWindowState.Normal ? this.Bounds : this.RestoreBounds;
             if (m_bRememberPos)
             {
-                cfg.AddKeyValue(Name + "-pos-top", Top.ToString());
-                cfg.AddKeyValue(Name + "-pos-left", Left.ToString());
+                cfg.AddKeyValue(Name + "-pos-top", bounds.Top.ToString());
+                cfg.AddKeyValue(Name + "-pos-left", bounds.Left.ToString());
             }
             if (m_bRememberSize)
             {
@@ -116,8 +118,8 @@ namespace TORVATIA.Controls
                 }
                 else
                 {
-                    height = this.Height;
-                    width = this.Width;
+                    height = bounds.Height;
+                    width = bounds.Width;
                 }
 
                 cfg.AddKeyValue(Name + "-size-height", height.ToString());

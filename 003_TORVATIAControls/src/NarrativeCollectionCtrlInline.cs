@@ -91,6 +91,8 @@ namespace TORVATIA.Controls
 		/// </summary>
 		private void SetAudioTypeImage(AudioTypeChangedEventArgs.AudioType type, DataRepeaterPanel panel)
 		{
+			if (panel.Image != null)
+				panel.Image.Dispose();
 			switch (type)
 			{
 				case AudioTypeChangedEventArgs.AudioType.File:
@@ -180,9 +182,8 @@ namespace TORVATIA.Controls
 			}
 			set 
 			{
-				// The base flag is always cleared, whatever value is assigned, while each row
-				// receives the value itself.
-				base.HasChanged = false;
+				// The base flag and each row receive the value itself.
+				base.HasChanged = value;
 
 				foreach (NarrativeCtrlRow nCtrl in this.Items)
 					nCtrl.HasChanged = value;

@@ -48,6 +48,7 @@ namespace TORVATIA.Controls
 						m_Files.Add(value);
 					}
 				}
+				key.Close();
 			}
 			this.Click += new EventHandler(item_Click);
 		}
@@ -68,6 +69,7 @@ namespace TORVATIA.Controls
 				this.Items.Add(this.AddItem(i, s));
 				i++;
 			}
+			key.Close();
 		}
 
 		private OpenRecentListBoxItem AddItem(int idx, String file)

@@ -51,6 +51,7 @@ namespace TORVATIA.Controls
 						m_Files.Add(value);
 					}
 				}
+				key.Close();
 			}
 		}
 
@@ -103,6 +104,7 @@ namespace TORVATIA.Controls
 				this.SubItems.Add(this.AddItem(i, s));
 				i++;
 			}
+			key.Close();
 		}
 
 		private DevComponents.DotNetBar.ButtonItem AddItem(int idx, String file)

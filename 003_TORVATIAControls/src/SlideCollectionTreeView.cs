@@ -102,7 +102,7 @@ namespace TORVATIA.Controls
 					tnode.ImageIndex=cnt;
 					tnode.SelectedImageIndex = cnt;
 				}
-				else
+				else if(ImageList!=null)
 				{
 					// cnt equals the image count before the add, which is the new image's index;
 					// for example, three images and no match give index 3.

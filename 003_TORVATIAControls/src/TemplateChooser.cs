@@ -50,7 +50,7 @@ namespace TORVATIA.Controls
 		/// <summary>
 		/// Returns null when no template is selected or the name is not in the list.
 		/// </summary>
-		public TORVATIA.Template TemplateObject { get { return m_Templates[m_sTemplate] as TORVATIA.Template; } }
+		public TORVATIA.Template TemplateObject { get { return m_Templates == null ? null : m_Templates[m_sTemplate] as TORVATIA.Template; } }
 		public string Template
 		{
 			get{ return m_sTemplate;}
@@ -73,10 +73,11 @@ namespace TORVATIA.Controls
 					{
 						// An unknown name falls back to the first template in key order; with keys
 						// "Basic" and "Wide", setting "Old" selects "Basic". The stored name then
-						// comes from that template's Name.
+						// comes from that template's Name. An empty list leaves the current choice.
 						System.Collections.IEnumerator e = m_Templates.Values.GetEnumerator();
 						e.Reset();
-						e.MoveNext();
+						if( !e.MoveNext() )
+							return;
 						t = e.Current as TORVATIA.Template;
 						if( pictureBox1.Image != null )
 							pictureBox1.Image.Dispose();

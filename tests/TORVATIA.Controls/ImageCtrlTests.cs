@@ -97,6 +97,12 @@ namespace Tests.TORVATIA.Controls
 				Assert.Equal("False", flvOut.MaintainAspectRatio);
 				Assert.Equal("AutoScale", flvOut.ScaleMode);
 				Assert.Equal("320", flvOut.FLVWidth);
+				flvIn.MaintainAspectRatio = "True";
+				new FLV((FLV.Importer)flvIn).Export(ctrl);
+				flvIn.MaintainAspectRatio = "False";	// a clip that scales to fit after one that keeps its shape
+				new FLV((FLV.Importer)flvIn).Export(ctrl);
+				new FLV((FLV.Importer)ctrl).Export(flvOut);
+				Assert.Equal("False", flvOut.MaintainAspectRatio);
 
 				// Previous Image asks the host, No Image clears, Select Image takes a library item
 				int previous = 0;
@@ -124,13 +130,26 @@ namespace Tests.TORVATIA.Controls
 				Ui.AnswerFile(Path.Combine(dir, "e.png"));
 				Ui.Call(Ui.Get<LinkLabel>(ctrl, "linkLabel1"), "OnClick", EventArgs.Empty);
 				Assert.StartsWith("Name: e.png\nDimensions: 20x10\n", tip.GetToolTip(pic));
+				MediaItem first = ctrl.Item;
 				DataObject drop = new DataObject(DataFormats.FileDrop, new[] { Path.Combine(dir, "f.png") });
 				Ui.Call(ctrl, "OnDragDrop", new DragEventArgs(drop, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
 				Assert.Equal(new[] { "e.png.png", "f.png.png" }, added);
 				Assert.Contains("\nDimensions: 30x60\n", tip.GetToolTip(pic));
 				Assert.Equal(new System.Drawing.Size(68, 136), pic.Size);	// the longer side is 136
 				Assert.Equal(1, ctrl.Item.ReferenceCount);
+				Assert.Equal(0, first.ReferenceCount);	// the replaced item is let go
 				Assert.True(ctrl.HasChanged);
+
+				// an edit kept as a new entry but left unnamed keeps the item shown
+				MediaItem shown = ctrl.Item;
+				Ui.Answer(DialogResult.OK, DialogResult.Yes, DialogResult.Cancel);
+				item("tbtnEditImage").RaiseClick();
+				Assert.Equal(2, added.Count);
+				Assert.Same(shown, ctrl.Item);
+
+				// a clip that cannot be read shows the placeholder, named
+				ctrl.Item = new MediaItem(new MediaItemLoad(MediaItem.MediaType.Image, new byte[] { 1, 2, 3 }, ".swf", "bad.swf"));
+				Assert.StartsWith("Name: bad.swf\nFile Size: 3 bytes", tip.GetToolTip(pic));
 			}
 		}
 	}

@@ -81,6 +81,7 @@ namespace Tests.TORVATIA.Controls
 				Assert.Equal(2, done.DropIndex);
 				Assert.Same(a, done.SourceItem);
 				Assert.Same(packages[0], list.SelectedMediaPackage);	// the package moved with its row
+				Assert.Same(a.ImageControl, ((MediaPackageListView.MediaPackageListViewItem)list.Items[2]).ImageControl);	// and its controls
 
 				// the Delete key
 				int deletes = 0;
@@ -89,6 +90,13 @@ namespace Tests.TORVATIA.Controls
 				object[] args = { new Message(), Keys.Delete };
 				Assert.True((bool)Ui.Call(list, "ProcessCmdKey", args));
 				Assert.Equal(1, deletes);
+
+				// listed again, the old rows are no longer called on a template change
+				packages.Export(list);
+				Assert.Equal(3, list.TemplateChangedCallback.GetInvocationList().Length);
+				MediaPackageListView empty = new MediaPackageListView();
+				empty.HasChanged = true;	// kept with no rows
+				Assert.True(empty.HasChanged);
 			}
 		}
 

@@ -81,6 +81,11 @@ namespace Tests.TORVATIA.Controls
 				object[] args = { new Message(), Keys.Delete };
 				Assert.True((bool)Ui.Call(tree, "ProcessCmdKey", args));
 				Assert.Equal(1, deletes);
+
+				// a tree with no image list is filled too
+				SlideCollectionTreeView bare = new SlideCollectionTreeView();
+				Slides().Export(bare);
+				Assert.Equal(4, bare.Nodes.Count);
 			}
 		}
 

@@ -58,6 +58,12 @@ namespace Tests.TORVATIA.Controls
 					Assert.Equal("Wide", chooser.Template);
 					Assert.Equal(9, picture.Image.Width);
 					Assert.Equal(4, changes);
+
+					// nothing to choose from: no template, and an unknown name is ignored
+					Assert.Null(new TemplateChooser().TemplateObject);
+					TemplateChooser empty = new TemplateChooser(new SortedList());
+					empty.Template = "Old";
+					Assert.Equal("", empty.Template);
 				}
 			}
 			finally
