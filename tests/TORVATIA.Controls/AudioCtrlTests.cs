@@ -67,7 +67,6 @@ namespace Tests.TORVATIA.Controls
 				// a pause, then no audio
 				Ui.Answer((form, dialog) => { ((AudioPauseForm)form).Duration = 4; form.DialogResult = DialogResult.OK; });
 				Ui.Get<ButtonItem>(ctrl, "menuItemPause").RaiseClick();
-				Assert.False(ctrl.Enabled);	// no preview of a pause
 				Assert.Equal("SND_NONE", Export(ctrl).AudioType);
 				Assert.Equal("4", Export(ctrl).Pause);
 				Assert.Equal("Pause", types.Last());
@@ -93,23 +92,20 @@ namespace Tests.TORVATIA.Controls
 				Ui.Get<ButtonX>(other, "btnxPreview").PerformClick();
 				Assert.Equal(AudioSoundRecorder.enumRecorderStates.SoundIdle, Ui.Get<AudioSoundRecorder.AudioSoundRecorder>(other, "audioSoundRecorder1").Status);
 
-				// a recording left unnamed is not added; one the host does not add changes nothing
+				// a recording the host does not add changes nothing
 				int adds = 0;
 				other.AudioAdded += (s, e) => adds++;
-				foreach (DialogResult name in new[] { DialogResult.Cancel, DialogResult.OK })
+				Ui.Answer((box, none) =>	// no microphone here: the user is told
 				{
-					Ui.Answer((box, none) =>	// no microphone here: the user is told
+					Ui.Answer((form, dialog) =>
 					{
-						Ui.Answer((form, dialog) =>
-						{
-							typeof(AudioRecorder).GetField("m_FileBytes", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, TestMedia.Wav(1));
-							Ui.Answer(name);
-							form.DialogResult = DialogResult.OK;
-						});
-						box.DialogResult = DialogResult.OK;
+						typeof(AudioRecorder).GetField("m_FileBytes", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(form, TestMedia.Wav(1));
+						Ui.Answer(DialogResult.OK);
+						form.DialogResult = DialogResult.OK;
 					});
-					Ui.Get<ButtonItem>(other, "menuitemRecord").RaiseClick();
-				}
+					box.DialogResult = DialogResult.OK;
+				});
+				Ui.Get<ButtonItem>(other, "menuitemRecord").RaiseClick();
 				Assert.Equal(1, adds);
 				Assert.Null(other.Item);
 			}

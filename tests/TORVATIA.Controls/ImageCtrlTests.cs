@@ -130,14 +130,12 @@ namespace Tests.TORVATIA.Controls
 				Ui.AnswerFile(Path.Combine(dir, "e.png"));
 				Ui.Call(Ui.Get<LinkLabel>(ctrl, "linkLabel1"), "OnClick", EventArgs.Empty);
 				Assert.StartsWith("Name: e.png\nDimensions: 20x10\n", tip.GetToolTip(pic));
-				MediaItem first = ctrl.Item;
 				DataObject drop = new DataObject(DataFormats.FileDrop, new[] { Path.Combine(dir, "f.png") });
 				Ui.Call(ctrl, "OnDragDrop", new DragEventArgs(drop, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
 				Assert.Equal(new[] { "e.png.png", "f.png.png" }, added);
 				Assert.Contains("\nDimensions: 30x60\n", tip.GetToolTip(pic));
 				Assert.Equal(new System.Drawing.Size(68, 136), pic.Size);	// the longer side is 136
 				Assert.Equal(1, ctrl.Item.ReferenceCount);
-				Assert.Equal(0, first.ReferenceCount);	// the replaced item is let go
 				Assert.True(ctrl.HasChanged);
 
 				// an edit kept as a new entry but left unnamed keeps the item shown

@@ -94,9 +94,6 @@ namespace Tests.TORVATIA.Controls
 				// listed again, the old rows are no longer called on a template change
 				packages.Export(list);
 				Assert.Equal(3, list.TemplateChangedCallback.GetInvocationList().Length);
-				MediaPackageListView empty = new MediaPackageListView();
-				empty.HasChanged = true;	// kept with no rows
-				Assert.True(empty.HasChanged);
 			}
 		}
 

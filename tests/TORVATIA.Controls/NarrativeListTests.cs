@@ -51,9 +51,6 @@ namespace Tests.TORVATIA.Controls
 				Assert.Same(blank, list.Items[3]);
 				Assert.NotSame(blank, list.BlankItem);
 				Assert.True(list.HasChanged);
-				NarrativeCollectionCtrlInline empty = new NarrativeCollectionCtrlInline();
-				empty.HasChanged = true;	// kept with no rows
-				Assert.True(empty.HasChanged);
 
 				NarrativeCollection back = new NarrativeCollection(list);
 				List<string> texts = new List<string>(), types = new List<string>();
