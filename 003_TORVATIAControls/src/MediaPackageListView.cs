@@ -139,8 +139,8 @@ namespace TORVATIA.Controls {
 				clone.Text = Text;
 				clone.SubItems.Add("");
 				clone.SubItems.Add("");
+				// The empty controls the new row made are released before it takes this row's.
 				clone.Dispose();
-				clone.m_NarrCollCtrl.Dispose();
 				clone.m_ImageCtrl = m_ImageCtrl;
 				clone.m_NarrCollCtrl = m_NarrCollCtrl;
 				return clone;
