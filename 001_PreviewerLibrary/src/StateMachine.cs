@@ -138,7 +138,6 @@ namespace PreviewerLibrary
 		public String getPrevSlide(string volume)
 		{
 			this.volume = volume;
-			this.volume = volume;
 			currentSlideNumber --;
 			currentVisualSlideNumber --;
 
@@ -177,10 +176,9 @@ namespace PreviewerLibrary
 
 				case "QuestionGroup":
 					//retrieve only first child (Question) and get it's data
-					XmlNode qGroup = node;
 					// Only the first Question is shown; later questions are reached by flat-number
 					// steps.
-					XmlNode qgChild = qGroup.FirstChild;
+					XmlNode qgChild = node.FirstChild;
 
 					return getNodeData(qgChild);
 
