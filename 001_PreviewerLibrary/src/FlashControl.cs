@@ -113,8 +113,8 @@ namespace PreviewerLibrary
 				arrList.Add(node.InnerText);
 				node = node.NextSibling;
 			}
-			FlashEventArgs uce = new FlashEventArgs(cmdName, arrList);
-			OnFlashEvent(uce);
+			FlashEventArgs flashEventArgs = new FlashEventArgs(cmdName, arrList);
+			OnFlashEvent(flashEventArgs);
 
 
 		}
