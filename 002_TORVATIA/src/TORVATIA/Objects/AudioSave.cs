@@ -75,7 +75,7 @@ namespace TORVATIA.Objects
 		public void Render(XmlTextWriter writer)
 		{
 
-			writer.WriteAttributeString("type",((Audio.AudioType)m_AudioType).ToString());
+			writer.WriteAttributeString("type",m_AudioType.ToString());
 
 			switch (m_AudioType)
 			{
@@ -102,7 +102,7 @@ namespace TORVATIA.Objects
 
 		public string AudioType
 		{
-			get{return ((Audio.AudioType)m_AudioType).ToString();}
+			get{return m_AudioType.ToString();}
 			set{m_AudioType = (Audio.AudioType)Enum.Parse(typeof(Audio.AudioType), value);}
 		}
 		public string Voice

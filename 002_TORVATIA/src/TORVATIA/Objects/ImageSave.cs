@@ -61,7 +61,7 @@ namespace TORVATIA.Objects
 		/// </summary>
 		public virtual void Render(XmlTextWriter writer)
 		{
-			writer.WriteAttributeString("type",((Image.ImgType)m_ImgType).ToString());
+			writer.WriteAttributeString("type",m_ImgType.ToString());
 			writer.WriteAttributeString("FadeEnabled",m_sFadeEnabled);
 			switch (m_ImgType)
 			{
@@ -80,7 +80,7 @@ namespace TORVATIA.Objects
 
 		public string ImageType
 		{
-			get{return ((Image.ImgType)m_ImgType).ToString();}
+			get{return m_ImgType.ToString();}
 			set{m_ImgType = (Image.ImgType)Enum.Parse(typeof(Image.ImgType), value);}
 		}
 		public string FadeEnabled

@@ -47,7 +47,7 @@ namespace TORVATIA.Objects {
             foreach (Narrative narr in this.m_Rows) {
                 writer.WriteStartElement("Narrative");
                 saver = new NarrativeSave();
-                narr.Export((Narrative.ExporterAll)saver);
+                narr.Export(saver);
                 saver.Render(writer);
                 writer.WriteEndElement();
             }
