@@ -67,8 +67,7 @@ namespace TORVATIA.Objects {
                 // ahead of any child content.
                 writer.WriteAttributeString("id", obj.ID);
                 writer.WriteAttributeString("SlideType", obj.Type);
-                String slideCollType = obj.Type;
-                RCSlideBaseSave saver = RCSlideSaveFactory.Create(this.m_SlideTypes, slideCollType);
+                RCSlideBaseSave saver = RCSlideSaveFactory.Create(this.m_SlideTypes, obj.Type);
                 obj.Export(saver);
                 saver.Render(writer);
                 writer.WriteEndElement();

@@ -71,7 +71,7 @@ namespace TORVATIA.Objects
 			if (m_Item != null)
 			{
 				m_Item.Export(this);
-				Aspose.Flash.Swf.FlashContainer ms = new Aspose.Flash.Swf.FlashContainer(m_FileBytes);
+				new Aspose.Flash.Swf.FlashContainer(m_FileBytes);
 				m_iHeight = 100;
 				m_iWidth = 100;
 			}
