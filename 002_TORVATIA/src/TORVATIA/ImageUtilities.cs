@@ -51,10 +51,10 @@ namespace TORVATIA {
         }
         
         public void Save(Stream outStr) {
-            JpegEncoderOptions some = new JpegEncoderOptions();
+            JpegEncoderOptions options = new JpegEncoderOptions();
             // Quality 100 is the highest JPEG setting, so the files stay large.
-            some.Quality = 100;
-            m_Bitmap.Save(outStr, some);
+            options.Quality = 100;
+            m_Bitmap.Save(outStr, options);
         }
         
         /// <summary>

@@ -69,9 +69,9 @@ namespace TORVATIA
 				{
 					// Takes the first type whose attribute names a PPT importer; this test ignores
 					// the slide itself, and slides with no such type are skipped.
-					foreach (Type Type in slideTypes.Values)
+					foreach (Type type in slideTypes.Values)
 					{
-						object[] attrs = Type.GetCustomAttributes(typeof(SlideTypeAttribute), false);
+						object[] attrs = type.GetCustomAttributes(typeof(SlideTypeAttribute), false);
 						SlideTypeAttribute attr =  attrs[0] as SlideTypeAttribute;
 						if (attr.PPT != null)
 						{

@@ -29,10 +29,10 @@ namespace TORVATIA
 				Type t = slideTypes[slideType] as Type;
 				object[] attrs = t.GetCustomAttributes(typeof(SlideTypeAttribute), false);
 				SlideTypeAttribute attr =  attrs[0] as SlideTypeAttribute;
-				object[] p = new object[]{pptslide, opts};
+				object[] args = new object[]{pptslide, opts};
 				// The importer class needs a public constructor taking the slide and the options
 				// in this order, or creation fails.
-				return Activator.CreateInstance(attr.PPT, p) as PPTBaseImport;
+				return Activator.CreateInstance(attr.PPT, args) as PPTBaseImport;
 			}
 			else
 			{

@@ -50,12 +50,12 @@ namespace EldaVia.MediaLibrary
 			// are read.
 			if (node != null)
 			{
-				XmlNodeList a;
+				XmlNodeList itemNodes;
 				string ext;
 				MediaItemSave itemSave;
 				MediaItem item;
-                a = node.SelectNodes("MediaItem");
-                foreach (XmlNode n in a)
+                itemNodes = node.SelectNodes("MediaItem");
+                foreach (XmlNode n in itemNodes)
                 {
                     ext = n.Attributes["extension"].Value;
                     // items with a duration, or of a durational type, are loaded as durational items

@@ -81,16 +81,16 @@ namespace TORVATIA.Objects
 
 				MemoryStream memoryStream = new MemoryStream(m_FileBytes);
 
-				Aspose.Flash.Flv.FLVUnpacker output = new Aspose.Flash.Flv.FLVUnpacker(memoryStream);
+				Aspose.Flash.Flv.FLVUnpacker unpacker = new Aspose.Flash.Flv.FLVUnpacker(memoryStream);
 
-				Aspose.Flash.Swf.FlashContainer result = output.Unpack();
+				Aspose.Flash.Swf.FlashContainer result = unpacker.Unpack();
 					
 				// Frame bounds are in twips, 20 per pixel, and each bound is divided separately:
 				// XMin 0 and XMax 6400 give a width of 320.
 				m_iHeight = ((result.FrameSize.YMax/20)-(result.FrameSize.YMin/20));
 				m_iWidth = ((result.FrameSize.XMax/20)-(result.FrameSize.XMin/20));
 
-				output.Release();
+				unpacker.Release();
 	
 
 			}
