@@ -34,7 +34,7 @@ namespace TORVATIA.Controls
                 // The value is taken as whole seconds and scaled by 10,000,000 ticks per second,
                 // so 125 prints as 00:02:05. Because this appends, it must come after FileBytes,
                 // which replaces the tooltip.
-                TimeSpan duration = new TimeSpan((long)value * (long)10000000);
+                TimeSpan duration = new TimeSpan((long)value * TimeSpan.TicksPerSecond);
                 Tooltip += "\nDuration: " + duration;
             }
         }

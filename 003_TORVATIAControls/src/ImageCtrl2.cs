@@ -980,7 +980,7 @@ namespace TORVATIA.Controls
 							FlashUtilities _flashUtilities = new FlashUtilities(c);
 							// TimeSpan counts 100 ns ticks, 10,000,000 per second, so Duration is
 							// taken as seconds. For example, 90 shows as 00:01:30.
-							System.TimeSpan _flashDuration = new TimeSpan((long)_flashUtilities.Duration*10000000);
+							System.TimeSpan _flashDuration = new TimeSpan((long)_flashUtilities.Duration*TimeSpan.TicksPerSecond);
 							_sToolTipText += "Duration: " + _flashDuration + "\n";
 						}
 						_sToolTipText += "File Size: " + bytes.Length.ToString("###,###") + " bytes";

@@ -628,7 +628,7 @@ namespace TORVATIA.Controls {
 						btn.Tooltip += "Frames: "+swf.NumberOfFrames.ToString("###,###")+"\nFrame Rate: "+swf.FrameRate+" frames/sec\n";
 						// Duration is treated as whole seconds: 10,000,000 TimeSpan ticks make one
 						// second, so 95 gives 950,000,000 ticks, shown as 00:01:35.
-						TimeSpan ts = new TimeSpan((long)((DurationalMediaItemGetter)getter).Duration*10000000L);
+						TimeSpan ts = new TimeSpan((long)((DurationalMediaItemGetter)getter).Duration*TimeSpan.TicksPerSecond);
 						btn.Tooltip += "Duration: " + ts;
 						btn.Tooltip += "\nFile Size: "+getter.FileBytes.Length.ToString("###,###")+" bytes";
 						unpacker.Release ();
@@ -664,7 +664,7 @@ namespace TORVATIA.Controls {
 					ButtonItem btn = new ButtonItem();
 					btn.Image = audioBmp;
 					btn.Tooltip = "File Size: "+((MediaItemGetter)getter).FileBytes.Length.ToString("###,###")+"bytes\n";
-					TimeSpan ts = new TimeSpan((long)((DurationalMediaItemGetter)getter).Duration*10000000L);
+					TimeSpan ts = new TimeSpan((long)((DurationalMediaItemGetter)getter).Duration*TimeSpan.TicksPerSecond);
 					btn.Tooltip += "Duration: " + ts;
 					btn.Text = getter.FileName;
 					btn.ThemeAware = true;
@@ -887,7 +887,7 @@ namespace TORVATIA.Controls {
 									btn.Image = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("TORVATIA.Controls.NoPreview.gif"));
 									btn.Tooltip = "Dimensions: "+((swf.FrameSize.XMax/20) - (swf.FrameSize.XMin/20))+"x"+((swf.FrameSize.YMax/20) - (swf.FrameSize.YMin/20))+"\n";
 									btn.Tooltip += "Frames: "+swf.NumberOfFrames.ToString("###,###")+"\nFrame Rate: "+swf.FrameRate+" frames/sec\n";
-									TimeSpan ts = new TimeSpan((long)duration*10000000L);
+									TimeSpan ts = new TimeSpan((long)duration*TimeSpan.TicksPerSecond);
 									btn.Tooltip += "Duration: " + ts;
 									btn.Tooltip += "\nFile Size: "+filebytes.Length.ToString("###,###")+" bytes";
 								}
@@ -908,7 +908,7 @@ namespace TORVATIA.Controls {
 							else {
 								btn.Image = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("TORVATIA.Controls.text_loudspeaker.png"));
 								btn.Tooltip = "File Size: "+((byte[])filebytes).Length.ToString("###,###")+"bytes";
-								TimeSpan ts = new TimeSpan((long)duration*10000000L);
+								TimeSpan ts = new TimeSpan((long)duration*TimeSpan.TicksPerSecond);
 								btn.Tooltip += "\nDuration: " + ts;
 								itemContainer2.SubItems.Add(btn);
 							}
@@ -1012,7 +1012,7 @@ namespace TORVATIA.Controls {
 									btn.Image = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("TORVATIA.Controls.NoPreview.gif"));
 									btn.Tooltip = "Dimensions: "+((swf.FrameSize.XMax/20) - (swf.FrameSize.XMin/20))+"x"+((swf.FrameSize.YMax/20) - (swf.FrameSize.YMin/20))+"\n";
 									btn.Tooltip += "Frames: "+swf.NumberOfFrames.ToString("###,###")+"\nFrame Rate: "+swf.FrameRate+" frames/sec\n";
-									TimeSpan ts = new TimeSpan((long)duration*10000000L);
+									TimeSpan ts = new TimeSpan((long)duration*TimeSpan.TicksPerSecond);
 									btn.Tooltip += "Duration: " + ts;
 									btn.Tooltip += "\nFile Size: "+fileBytes.Length.ToString("###,###")+" bytes";
 								}
@@ -1168,7 +1168,7 @@ namespace TORVATIA.Controls {
 								ButtonItem btn = new ButtonItem();
 								btn.Image = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("TORVATIA.Controls.text_loudspeaker.png"));
 								btn.Tooltip = "File Size: "+fileBytes.Length.ToString("###,###")+"bytes";
-								TimeSpan ts = new TimeSpan((long)duration*10000000L);
+								TimeSpan ts = new TimeSpan((long)duration*TimeSpan.TicksPerSecond);
 								btn.Tooltip += "\nDuration: " + ts;
 								btn.Text = Path.GetFileName(file);
 								btn.ThemeAware = true;
