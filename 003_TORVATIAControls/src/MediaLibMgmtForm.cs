@@ -35,7 +35,7 @@ namespace TORVATIA.Controls {
 		/// Backing delegate for ImageAdded; the event accessors below are the only code that
 		/// changes it.
 		/// </summary>
-		private ImageAddEventHandler	w;
+		private ImageAddEventHandler	m_ImageAdded;
 		private AudioSoundRecorder.AudioSoundRecorder audioSoundRecorder1;
 		private DevComponents.DotNetBar.ItemPanel itemPanel1;
 		private DevComponents.DotNetBar.ItemContainer itemContainer1;
@@ -87,14 +87,14 @@ namespace TORVATIA.Controls {
 				// a delegate in the read-modify-write of the combine.
 				lock(this)
 				{
-					w += value;
+					m_ImageAdded += value;
 				}
 			}
 			remove
 			{
 				lock(this)
 				{
-					w -= value;
+					m_ImageAdded -= value;
 				}
 			}
 		}
@@ -663,7 +663,7 @@ namespace TORVATIA.Controls {
 				else if(getter.Type == MediaItem.MediaType.Audio.ToString()) {
 					ButtonItem btn = new ButtonItem();
 					btn.Image = audioBmp;
-					btn.Tooltip = "File Size: "+((MediaItemGetter)getter).FileBytes.Length.ToString("###,###")+"bytes\n";
+					btn.Tooltip = "File Size: "+getter.FileBytes.Length.ToString("###,###")+"bytes\n";
 					TimeSpan ts = new TimeSpan((long)((DurationalMediaItemGetter)getter).Duration*TimeSpan.TicksPerSecond);
 					btn.Tooltip += "Duration: " + ts;
 					btn.Text = getter.FileName;
@@ -808,9 +808,9 @@ namespace TORVATIA.Controls {
 				if(fb.ShowDialog(this) == DialogResult.OK) {
 					Cursor.Current = Cursors.WaitCursor;
 					try {
-						string[] files2 = Directory.GetFiles(fb.SelectedPath);
+						string[] files = Directory.GetFiles(fb.SelectedPath);
 						MediaItem.ImageType imageType = default(MediaItem.ImageType);
-						foreach(string file in files2) {
+						foreach(string file in files) {
 							ulong duration = 0;
 							MediaItem.MediaType type;
 							if(MediaItem.IsSupportedImage(file, out imageType)) {
@@ -907,7 +907,7 @@ namespace TORVATIA.Controls {
 							}
 							else {
 								btn.Image = new Bitmap(Assembly.GetExecutingAssembly().GetManifestResourceStream("TORVATIA.Controls.text_loudspeaker.png"));
-								btn.Tooltip = "File Size: "+((byte[])filebytes).Length.ToString("###,###")+"bytes";
+								btn.Tooltip = "File Size: "+filebytes.Length.ToString("###,###")+"bytes";
 								TimeSpan ts = new TimeSpan((long)duration*TimeSpan.TicksPerSecond);
 								btn.Tooltip += "\nDuration: " + ts;
 								itemContainer2.SubItems.Add(btn);
@@ -1061,7 +1061,7 @@ namespace TORVATIA.Controls {
 		/// modal AudioExporter dialog, as do WAV, OGG, WMA and AAC when an AAC encoder is present.
 		/// Anything else yields null.
 		/// </summary>
-		private byte[] LoadAudioFile(string file, out string sImageExt, out ulong duration) {
+		private byte[] LoadAudioFile(string file, out string sAudioExt, out ulong duration) {
 			TORVATIA.Controls.AudioExporter.AudioExporter audioExport = new TORVATIA.Controls.AudioExporter.AudioExporter();
 
 			FileStream fs = File.OpenRead(file);
@@ -1069,7 +1069,7 @@ namespace TORVATIA.Controls {
 			int nCount = memBlock.Length;
 			int nPos = 0;
 
-			sImageExt = Path.GetExtension(file).ToLower();
+			sAudioExt = Path.GetExtension(file).ToLower();
 			duration = 0;
 
 			while (nCount > 0) {
@@ -1084,10 +1084,10 @@ namespace TORVATIA.Controls {
 			fs.Close();
 
 			MP3Info info = new MP3Info();
-			// newFileExt has no leading dot, so for an MP3 file sImageExt leaves this method as
+			// newFileExt has no leading dot, so for an MP3 file sAudioExt leaves this method as
 			// "mp3" rather than ".mp3".
 			string newFileExt = "mp3";
-			if(sImageExt == ".mp3") {
+			if(sAudioExt == ".mp3") {
 				newFileExt = "mp3";
 				// MP3Info reads the file from disk by its path, not from memBlock, to get the
 				// duration.
@@ -1095,7 +1095,7 @@ namespace TORVATIA.Controls {
 				duration = info.AudioLength;  
 				info.Close();
 			}
-			else if(sImageExt == ".mp4" || sImageExt == ".m4a") {
+			else if(sAudioExt == ".mp4" || sAudioExt == ".m4a") {
 				audioExport.InputFile = memBlock;
 				audioExport.ShowDialog(this);
 
@@ -1115,7 +1115,7 @@ namespace TORVATIA.Controls {
 					audioExport.Dispose();
 					return null;
 				}
-				if(sImageExt == ".wav" || sImageExt == ".ogg" || sImageExt == ".wma" || sImageExt == ".aac") {
+				if(sAudioExt == ".wav" || sAudioExt == ".ogg" || sAudioExt == ".wma" || sAudioExt == ".aac") {
 					audioExport.InputFile = memBlock;
 					audioExport.ShowDialog(this);
 					memBlock = audioExport.EncodedFile;
@@ -1128,7 +1128,7 @@ namespace TORVATIA.Controls {
 				}
 			}
 			audioExport.Dispose();
-			sImageExt = newFileExt;
+			sAudioExt = newFileExt;
 			return memBlock;
 		}
 
@@ -1155,14 +1155,14 @@ namespace TORVATIA.Controls {
 								continue;
 							}
 
-							// sImageExt comes back as the stored extension, which may differ from
+							// sAudioExt comes back as the stored extension, which may differ from
 							// the file's own.
-							byte[] fileBytes = LoadAudioFile(file, out string sImageExt, out duration);
+							byte[] fileBytes = LoadAudioFile(file, out string sAudioExt, out duration);
 
 							// Duplicates are judged on the converted bytes, so two source files
 							// that convert to identical output count as one.
 							if (fileBytes != null && m_MediaLibrary.IndexOf(fileBytes) == -1) {
-								DurationalMediaItemLoad importer = new DurationalMediaItemLoad(MediaItem.MediaType.Audio, fileBytes, sImageExt, Path.GetFileName(file), duration);
+								DurationalMediaItemLoad importer = new DurationalMediaItemLoad(MediaItem.MediaType.Audio, fileBytes, sAudioExt, Path.GetFileName(file), duration);
 								DurationalMediaItem media = new DurationalMediaItem(importer);
 								m_MediaLibrary.Add(media);
 								ButtonItem btn = new ButtonItem();
@@ -1256,8 +1256,7 @@ namespace TORVATIA.Controls {
 		/// is in use; when IndexOf returns -1, nothing happens.
 		/// </summary>
 		private void DelSelected() {
-			string id = "";
-			id = GetSelectedID();
+			string id = GetSelectedID();
 			int pos = m_MediaLibrary.IndexOf(id);
 			if(pos != -1) {
 				MediaItem item = m_MediaLibrary[pos];
