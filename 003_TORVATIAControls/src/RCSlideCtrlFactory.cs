@@ -18,9 +18,9 @@ namespace TORVATIA.Controls
 			if( slideTypes[slideType] != null )
 			{
 				Type t = slideTypes[slideType] as Type;
-				object[] tmp = t.GetCustomAttributes(typeof(TORVATIA.SlideTypeAttribute),false);
+				object[] attrs = t.GetCustomAttributes(typeof(TORVATIA.SlideTypeAttribute),false);
 				// The mapped type must carry a SlideTypeAttribute; only the first one is used.
-				TORVATIA.SlideTypeAttribute att = tmp[0] as TORVATIA.SlideTypeAttribute;
+				TORVATIA.SlideTypeAttribute att = attrs[0] as TORVATIA.SlideTypeAttribute;
 				// A sub-node index other than -1 is passed on only when the attribute names a
 				// parent control; the Control type then needs a (guiParams, int) constructor.
 				if(subNode!=-1 && att.ParentControl!=null)

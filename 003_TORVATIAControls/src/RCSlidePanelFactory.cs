@@ -19,8 +19,8 @@ namespace TORVATIA.Controls
 			if( slideTypes[slideType] != null )
 			{
 				Type t = slideTypes[slideType] as Type;
-				object[] tmp = t.GetCustomAttributes(typeof(TORVATIA.SlideTypeAttribute),false);
-				TORVATIA.SlideTypeAttribute att = tmp[0] as TORVATIA.SlideTypeAttribute;
+				object[] attrs = t.GetCustomAttributes(typeof(TORVATIA.SlideTypeAttribute),false);
+				TORVATIA.SlideTypeAttribute att = attrs[0] as TORVATIA.SlideTypeAttribute;
 				// A slide type without a panel yields null, not an exception, so callers must
 				// check the result.
 				if(att.Panel == null )
