@@ -732,7 +732,6 @@ namespace TORVATIA.Controls
 
 			if( MediaItem.IsSupportedImage(fileName) )
 			{
-                new MemoryStream(_arrFileBytes);
 				m_sImageExt = _sFileExtension;
 			}
 			else
@@ -1210,13 +1209,13 @@ namespace TORVATIA.Controls
 						f.ShowDialog(this);
 						if(f.DialogResult == DialogResult.OK)
 						{
-							DialogResult downStagedQuestion = DialogResult.OK;
+							DialogResult createNewAnswer = DialogResult.OK;
 							if(m_Item.ReferenceCount > 1)
-								downStagedQuestion = System.Windows.Forms.MessageBox.Show(base.ParentForm, "This image is in use in multiple locations. If you choose to overwrite this item, it will be updated everywhere it is used, and the original will be lost. Do you wish to create a new image library item instead?","Are You Sure?",MessageBoxButtons.YesNo,MessageBoxIcon.Question);
+								createNewAnswer = System.Windows.Forms.MessageBox.Show(base.ParentForm, "This image is in use in multiple locations. If you choose to overwrite this item, it will be updated everywhere it is used, and the original will be lost. Do you wish to create a new image library item instead?","Are You Sure?",MessageBoxButtons.YesNo,MessageBoxIcon.Question);
 							else
-								downStagedQuestion = System.Windows.Forms.MessageBox.Show(base.ParentForm, "Overwriting this item in the image library will cause the original to be lost. Do you wish to create a new library entry instead?","Are You Sure?",MessageBoxButtons.YesNo,MessageBoxIcon.Question);
+								createNewAnswer = System.Windows.Forms.MessageBox.Show(base.ParentForm, "Overwriting this item in the image library will cause the original to be lost. Do you wish to create a new library entry instead?","Are You Sure?",MessageBoxButtons.YesNo,MessageBoxIcon.Question);
 						
-							if(downStagedQuestion == DialogResult.No)
+							if(createNewAnswer == DialogResult.No)
 							{
 								// update existing
 								if(ImageChanged != null)
