@@ -163,7 +163,7 @@ namespace TORVATIA.Controls
         {
             if (m.Msg == MM_MCINOTIFY)
             {
-                if (((IntPtr)m.WParam).ToInt32() == MCI_NOTIFY_SUCCESSFUL)
+                if (m.WParam.ToInt32() == MCI_NOTIFY_SUCCESSFUL)
                     player_SoundDone(this, new EventArgs());
             }
 
@@ -196,7 +196,6 @@ namespace TORVATIA.Controls
             audioSoundRecorder1.RecordingFinalizationDone += new AudioSoundRecorder.AudioSoundRecorder.RecordingFinalizationDoneEventHandler(audioSoundRecorder1_RecordingFinalizationDone);
             audioSoundRecorder1.SoundPlaybackDone += new AudioSoundRecorder.AudioSoundRecorder.EventHandler(audioSoundRecorder1_SoundPlaybackDone);
 
-            SpeechLib.SpVoice v = new SpeechLib.SpVoiceClass();
             SpeechLib.SpVoiceClass voice = new SpeechLib.SpVoiceClass();
             // Starts at 1 because "&1 Default" already uses that number, so the first installed
             // voice becomes "&2". From the ninth installed voice on, i reaches 10 and the item
@@ -620,9 +619,7 @@ namespace TORVATIA.Controls
             // only after all audio is in the stream.
             v.WaitUntilDone(-1);
 
-            Object aObj = new Object();
-            aObj = SpStream.GetData();
-            byte[] _buffer = (byte[])aObj;
+            byte[] _buffer = (byte[])SpStream.GetData();
             // The memory stream holds raw samples with no header. Its wave format is copied field
             // by field so AddWaveHeader can build a playable WAV.
             Alvas.Audio.WaveFormat Format = new Alvas.Audio.WaveFormat();
@@ -640,7 +637,7 @@ namespace TORVATIA.Controls
 
             // An empty file name is passed because the data comes from memory. Playback starts
             // from the finalisation handler, just as for file preview.
-            audioSoundRecorder1.StartFromMemory("", ttsWav, ttsWav.Length).ToString();
+            audioSoundRecorder1.StartFromMemory("", ttsWav, ttsWav.Length);
         }
 
         private void menuItemLib_Click(object sender, EventArgs e)
@@ -924,13 +921,13 @@ namespace TORVATIA.Controls
 
         private void menuitemRecord_Click(object sender, EventArgs e)
         {
-            using (AudioRecorder m_recorder = new AudioRecorder())
+            using (AudioRecorder recorder = new AudioRecorder())
             {
-                if (m_recorder.ShowDialog(this) == DialogResult.OK)
+                if (recorder.ShowDialog(this) == DialogResult.OK)
                 {
                     // The recorded result is wrapped as an item so its data can be exported into
                     // this control.
-                    DurationalMediaItem temp = new DurationalMediaItem(m_recorder);
+                    DurationalMediaItem temp = new DurationalMediaItem(recorder);
                     using (MediaItemSaveForm form = new MediaItemSaveForm())
                     {
                         form.MediaType = MediaItem.MediaType.Audio;
@@ -1020,8 +1017,7 @@ namespace TORVATIA.Controls
         /// </summary>
         private void audioSoundRecorder1_RecordingFinalizationDone(object sender, RecordingFinalizationDoneEventArgs e)
         {
-            AudioSoundRecorder.enumErrorCodes retVal = audioSoundRecorder1.RecordedSound.Play();
-            retVal.ToString();
+            audioSoundRecorder1.RecordedSound.Play();
         }
 
         /// <summary>
