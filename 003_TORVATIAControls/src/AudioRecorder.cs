@@ -81,9 +81,6 @@ namespace TORVATIA.Controls {
 				btnCropToSel.Enabled = false;
 				btnxPlay.Enabled = false;
 				btnxRecord.Enabled = false;
-				btnPlaySelection.Enabled = false;
-				btnCropToSel.Enabled = false;
-				btnRemoveSel.Enabled = false;
 			}
 
 			// get the waveform display window
@@ -718,7 +715,7 @@ namespace TORVATIA.Controls {
 
 			// A TimeSpan tick is 100 ns, so milliseconds times 10000 gives ticks: 65500 ms becomes
 			// 655000000 ticks and displays as 00:01:05.5000000.
-			TimeSpan ts = new TimeSpan(((long)e.nDuration)*10000);
+			TimeSpan ts = new TimeSpan(((long)e.nDuration)*TimeSpan.TicksPerMillisecond);
 
 			this.lblDuration.Text = ts.ToString();
 		}
@@ -832,9 +829,6 @@ namespace TORVATIA.Controls {
 			this.btnCropToSel.Enabled = false;
 			this.btnxPlay.Enabled = true;
 			this.btnxRecord.Enabled = true;
-			this.btnPlaySelection.Enabled = false;
-			this.btnCropToSel.Enabled = false;
-			this.btnRemoveSel.Enabled = false;
 
 			// reanalyze
 			audioSoundRecorder1.DisplayWaveformAnalyzer.AnalyzeFullSound();
@@ -885,9 +879,6 @@ namespace TORVATIA.Controls {
 				this.btnCropToSel.Enabled = false;
 				this.btnxPlay.Enabled = false;
 				this.btnxRecord.Enabled = true;
-				this.btnPlaySelection.Enabled = false;
-				this.btnCropToSel.Enabled = false;
-				this.btnRemoveSel.Enabled = false;
 			}
 			else {
 				this.btnxRecord.Enabled = false;
