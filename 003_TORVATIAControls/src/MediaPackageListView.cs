@@ -167,7 +167,7 @@ namespace TORVATIA.Controls {
 						// the bytes are not treated as Flash; other exception types are not caught
 						// here.
 						try {
-							FlashContainer	_img = new FlashContainer(_mig.FileBytes);
+							new FlashContainer(_mig.FileBytes);
 							_isFlash = true;
 						} catch (FlashException) {
 							_isFlash = false;
@@ -195,11 +195,11 @@ namespace TORVATIA.Controls {
 					// Flash becomes SWF even when IsFLV is also set; with no item, only the
 					// getter's extension and the IsFlash and IsFLV flags decide.
 					if (_mig.FileExt == ".swf" || _isFlash || m_ImageCtrl.IsFlash) {
-						_rtn = new SWF((SWF.Importer)m_ImageCtrl);
+						_rtn = new SWF(m_ImageCtrl);
 					} else if (_mig.FileExt == ".flv" || _isFlv || m_ImageCtrl.IsFLV) {
-						_rtn = new FLV((FLV.Importer)m_ImageCtrl);
+						_rtn = new FLV(m_ImageCtrl);
 					} else {
-						_rtn = new TORVATIA.Objects.Image((TORVATIA.Objects.Image.Importer)m_ImageCtrl);
+						_rtn = new TORVATIA.Objects.Image(m_ImageCtrl);
 					}
 					return _rtn;
 				}
@@ -227,7 +227,7 @@ namespace TORVATIA.Controls {
 				if (ImageAdded != null) ImageAdded(this,e);
 			}
 
-			#region TemplateChangeable Membersczzz
+			#region TemplateChangeable Members
 			public void TemplateChanged(Template t) {
 				ImageControl.TemplateChanged(t);
 			}
