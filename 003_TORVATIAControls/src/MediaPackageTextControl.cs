@@ -338,8 +338,7 @@ namespace TORVATIA.Controls
 			get
 			{ 
 				// Each read wraps the live narrative control in a new collection object.
-				TORVATIA.Objects.NarrativeCollection oNarr = new TORVATIA.Objects.NarrativeCollection(this.m_NarrCollCtrl);
-				return oNarr;
+				return new TORVATIA.Objects.NarrativeCollection(this.m_NarrCollCtrl);
 			}
 			set
 			{
@@ -358,18 +357,18 @@ namespace TORVATIA.Controls
 						// 3 narratives give "3" in navy 7pt bold and the tooltip "This item has 3
 						// associated narratives."
 						Bitmap bmap = new Bitmap(m_NarrImage);
-						Graphics ggg = Graphics.FromImage(bmap);
+						Graphics g = Graphics.FromImage(bmap);
 
 						StringFormat sf = new StringFormat();
 						sf.Alignment = StringAlignment.Center;
 						sf.LineAlignment = StringAlignment.Near;
 
-						System.Drawing.Font font1 = new System.Drawing.Font("Microsoft Sans Serif",(float)7, FontStyle.Bold);
+						System.Drawing.Font font1 = new System.Drawing.Font("Microsoft Sans Serif",7, FontStyle.Bold);
 						RectangleF rF1 = new RectangleF(0,0,bmap.Width, bmap.Height);
 						SolidBrush brush;
 						brush = new SolidBrush(Color.Navy);
-                        ggg.DrawString(m_NarrCollCtrl.Items.Count.ToString(), font1, brush, rF1, sf);
-						ggg.Dispose(); font1.Dispose(); brush.Dispose(); sf.Dispose();
+                        g.DrawString(m_NarrCollCtrl.Items.Count.ToString(), font1, brush, rF1, sf);
+						g.Dispose(); font1.Dispose(); brush.Dispose(); sf.Dispose();
 						pictureBox2.Image = bmap;
 						// Exactly one narrative gets singular wording; every other positive count
 						// uses the plural.
@@ -436,7 +435,7 @@ namespace TORVATIA.Controls
 				pictureBox2.Image = m_NarrImage;
 						
 				Bitmap bmap = new Bitmap(m_NarrImage);
-				Graphics ggg = Graphics.FromImage(bmap);
+				Graphics g = Graphics.FromImage(bmap);
 
 				StringFormat sf = new StringFormat();
 				sf.Alignment = StringAlignment.Center;
@@ -446,8 +445,8 @@ namespace TORVATIA.Controls
 				RectangleF rF1 = new RectangleF(0,0,bmap.Width, bmap.Height);
 				SolidBrush brush;
 				brush = new SolidBrush(Color.Navy);
-                ggg.DrawString(this.m_NarrCollCtrl.Items.Count.ToString(), font1, brush, rF1, sf);
-				ggg.Dispose(); font1.Dispose(); brush.Dispose(); sf.Dispose();
+                g.DrawString(this.m_NarrCollCtrl.Items.Count.ToString(), font1, brush, rF1, sf);
+				g.Dispose(); font1.Dispose(); brush.Dispose(); sf.Dispose();
 						
 				pictureBox2.Image = bmap;
                 if (this.m_NarrCollCtrl.Items.Count == 1)
