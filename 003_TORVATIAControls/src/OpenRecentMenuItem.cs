@@ -61,17 +61,17 @@ namespace TORVATIA.Controls
 		/// </summary>
 		public void FileOpen(String file)
 		{
-			bool blAddToList=false;
+			bool blInList=false;
 			this.SubItems.Clear();
 			for(int i=0; i<m_Files.Count; i++)
 			{
 				if(((String)m_Files[i]) == file)
 				{
-					blAddToList = true;
+					blInList = true;
 					break;
 				}
 			}
-			if(!blAddToList)
+			if(!blInList)
 			{
 				if(m_Files.Count>=m_iMaxCount)
 					m_Files.RemoveAt(m_iMaxCount-1);

@@ -73,7 +73,7 @@ namespace TORVATIA.Controls
 			set
 			{
 				SlideCollectionDropDownItem item = new SlideCollectionDropDownItem();
-				TORVATIA.Objects.RCSlideBase slide = value as TORVATIA.Objects.RCSlideBase;
+				TORVATIA.Objects.RCSlideBase slide = value;
 				// Slides that are not Listable are skipped and get no index.
 				if(slide is Listable)
 				{
