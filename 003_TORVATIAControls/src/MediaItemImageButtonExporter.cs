@@ -101,7 +101,7 @@ namespace TORVATIA.Controls
                     Bitmap bmp = new Bitmap(ms);
                     // The thumbnail is always 128 by 128 whatever the aspect ratio, so a 640x480
                     // picture is stretched. The tooltip still reports the source size.
-                    base.Image = bmp.GetThumbnailImage(128, 128, cb, IntPtr.Zero);;
+                    base.Image = bmp.GetThumbnailImage(128, 128, cb, IntPtr.Zero);
                     Tooltip = "Dimensions: " + bmp.Width.ToString() + "x" + bmp.Height.ToString() + "\nFile Size: " + value.Length.ToString("###,###") + " bytes";
                     bmp.Dispose();
                     ms.Dispose();
